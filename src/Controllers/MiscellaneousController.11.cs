@@ -1,16 +1,4 @@
 using Industries_WebApi.Models;
-using Industries_WebApi.ViewModels;
-using iText.IO.Font;
-using iText.Kernel.Colors;
-using iText.Kernel.Events;
-using iText.Kernel.Font;
-using iText.Kernel.Geom;
-using iText.Kernel.Pdf;
-using iText.Kernel.Pdf.Canvas;
-using iText.Kernel.Pdf.Tagging;
-using iText.Layout;
-using iText.Layout.Element;
-using iText.Layout.Properties;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -35,7 +23,6 @@ using static System.Net.WebRequestMethods;
 
 namespace Industries_WebApi.Controllers
 {
-    [ApiController]
     public partial class MiscellaneousController : ControllerBase
     {
         
@@ -46,6 +33,7 @@ namespace Industries_WebApi.Controllers
         /// strings taken from the first result set of the procedure.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         async public Task<ActionResult<IEnumerable<string>>> GetScanInspectionCountInCTQ(string Loadday, string Itemcode, string Process)
         {
             try
@@ -96,6 +84,7 @@ namespace Industries_WebApi.Controllers
         /// row.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         async public Task<ActionResult<IEnumerable<string>>> GetProductionPhysicalQuantity(string Loadday, string Itemcode, string Process)
         {
             try
@@ -137,6 +126,7 @@ namespace Industries_WebApi.Controllers
         /// TotalCount column name must match both procedures.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         async public Task<ActionResult<IEnumerable<string>>> GetScanInspectionCountInCTQQuality(string Loadday, string Itemcode, string Process)
         {
             try
@@ -175,6 +165,7 @@ namespace Industries_WebApi.Controllers
         /// Receivedqty column.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         async public Task<ActionResult<IEnumerable<string>>> GetPhysicalQuantityFromCTQProduction(string Loadday, string Itemcode, string Process)
         {
             try

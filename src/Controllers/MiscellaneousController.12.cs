@@ -21,6 +21,7 @@ namespace Industries_WebApi.Controllers
         /// <param name="Itemcode"></param>
         /// <param name="Process"></param>
         /// <returns></returns>
+        [Route("api/[Controller]/[action]")]
 
         public async Task<ActionResult<IEnumerable<string>>> GetCalculateScannedPhysicalQty([FromQuery] string Loadday, [FromQuery] string Itemcode, [FromQuery] string Process)
         {
@@ -73,6 +74,7 @@ namespace Industries_WebApi.Controllers
         /// <param name="Itemcode"></param>
         /// <param name="Process"></param>
         /// <returns></returns>
+        [Route("api/[Controller]/[action]")]
 
         public async Task<ActionResult<IEnumerable<string>>> GetCalculateScannedRecordsCount([FromQuery] string Loadday, [FromQuery] string Itemcode, [FromQuery] string Process)
         {
@@ -113,6 +115,7 @@ namespace Industries_WebApi.Controllers
         /// <param name="Itemcode"></param>
         /// <param name="Process"></param>
         /// <returns></returns>
+        [Route("api/[Controller]/[action]")]
 
         public async Task<ActionResult<IEnumerable<string>>> GetCalculateScannedRequiredCTQPercentageCount([FromQuery] string Loadday, [FromQuery] string Itemcode, [FromQuery] string Process)
         {
@@ -149,6 +152,7 @@ namespace Industries_WebApi.Controllers
         /// Builds one nesting print record per planned item, in input order. An empty list returns
         /// an empty result.
         /// </summary>
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<NestingPrintDetails>>> GenerateNestingPrint(List<OtherthanLaserList> otherthanLaserList)
         {
             List<NestingPrintDetails> NestingPrintDetails = new List<NestingPrintDetails>();

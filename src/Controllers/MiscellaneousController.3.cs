@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Data.SqlClient;
-using Industries_WebApi.Filters;
 using Microsoft.AspNetCore.Mvc.Filters;
 
 namespace Industries_WebApi.Controllers
@@ -20,6 +19,7 @@ namespace Industries_WebApi.Controllers
         /// material code. It carries no route attribute, so any routing for it must come from
         /// outside this method.
         /// </summary>
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<NestingItemCodeList>>> GetDummyNestingItemCodeListForUpdate(string Paramday, string RMSize, string RMCode)
         {
             try

@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 
 namespace Industries_WebApi.Controllers
 {
-    [ApiController]
     public partial class MiscellaneousController : ControllerBase             //Inheriting ControllerBase  type
     {
         /// <summary>

@@ -21,6 +21,7 @@ namespace Industries_WebApi.Controllers
         /// entry rather than skipped, so the list length equals the row count.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<string>>> SelectLoadingdayList(string Paramday)
         {
             List<string> responseList = new List<string>();
@@ -63,6 +64,7 @@ namespace Industries_WebApi.Controllers
         /// through generateQRData before it is returned rather than returned as built here.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<NestingPrintDetails>>> SelectNestingRePrintDetails(string LoadDay, string Itemcode, int Printnum)
         {
             List<NestingPrintDetails> responseList = new List<NestingPrintDetails>();
@@ -166,6 +168,7 @@ namespace Industries_WebApi.Controllers
         /// column name throws and the request fails with 500.
         /// </summary>
         [HttpGet]
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<OtherthanLaserList>>> SelectOtherthanLaserList(string Loadday)
         {
             List<OtherthanLaserList> responseList = new List<OtherthanLaserList>();

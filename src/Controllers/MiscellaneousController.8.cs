@@ -10,7 +10,6 @@ using Microsoft.Data.SqlClient;
 
 namespace Industries_WebApi.Controllers
 {
-    [ApiController]
     public partial class MiscellaneousController : ControllerBase
     {
         [HttpGet]

@@ -25,6 +25,7 @@ namespace Industries_WebApi.Controllers
         /// fifteen process and colour pairs; a pair the procedure leaves as NULL stays null. No
         /// rows gives an empty list, not 404.
         /// </summary>
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<Trackreport>>> GetSPTrackreport(string Loadday)
         {
             try
@@ -108,6 +109,7 @@ namespace Industries_WebApi.Controllers
         /// one-element list, for example ["12"]; a NULL count becomes a null entry, and no rows
         /// gives an empty list.
         /// </summary>
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<string>>> GetSPRecordsCount(string Loadday, string Itemcode, string Process)
         {
             try
@@ -148,6 +150,7 @@ namespace Industries_WebApi.Controllers
         /// Lists the Loadday and Loadcheckbatchno pairs for an item and process across all load
         /// days; both columns come back as strings, and a NULL in either stays null in the result.
         /// </summary>
+        [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<ScannedCTQDetails>>> GetSPDistinctLoadcheckNo(string Itemcode, string Process)
         {
             try

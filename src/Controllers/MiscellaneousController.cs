@@ -18,12 +18,14 @@ namespace Industries_WebApi.Controllers
     {
         private readonly IndustriesDBContext _context;
         private readonly string _connectionString;
+        private readonly IConfiguration _config;
         private string SPL_CHAR_FOR_QR = ",";
         private string SPL_CHAR_PIPE = "|";
 
         public MiscellaneousController(IndustriesDBContext context, IConfiguration configuration)
         {
             _context = context;
+            _config = configuration;
             // The connection string is read once per controller instance and used only by
             // ReadStringListAsync.
             _connectionString = configuration.GetConnectionString("IndustriesDBConnection");
@@ -46,7 +48,7 @@ namespace Industries_WebApi.Controllers
         public async Task<ActionResult<IEnumerable<MissingItemcodeinAssemblyMaster>>> MissingItemcodeinAssemblyMaster()
         {
             // NOT IN yields no rows at all if the subquery returns a NULL iaccno.
-            return await _context.MissingItemcodeinAssemblyMaster.FromSqlRaw("select sno from fnGetItemCodeDetails() where S_No not in (select iaccno from vw_RCV_ASSEMBLY_ITEM_ACC_DTLS group by iaccno)").ToListAsync();
+            return await _context.MissingItemcodeinAssemblyMasters.FromSqlRaw("select sno from fnGetItemCodeDetails() where S_No not in (select iaccno from vw_RCV_ASSEMBLY_ITEM_ACC_DTLS group by iaccno)").ToListAsync();
         }
         // Missing ItemCode List In Assembly Master Get
 
@@ -56,7 +58,7 @@ namespace Industries_WebApi.Controllers
         public async Task<ActionResult<IEnumerable<MissingItemcodeinComponentMaster>>> MissingItemcodeinComponentMaster()
         {
             // The same NOT IN rule applies here, so a NULL icmpeqptno empties the result.
-            return await _context.MissingItemcodeinComponentMaster.FromSqlRaw("select sno from fnGetItemCodeDetails() where S_No not in (select icmpeqptno from vw_RCV_COMPONENT_MST_EQPT_DTLS group by icmpeqptno)").ToListAsync();
+            return await _context.MissingItemcodeinComponentMasters.FromSqlRaw("select sno from fnGetItemCodeDetails() where S_No not in (select icmpeqptno from vw_RCV_COMPONENT_MST_EQPT_DTLS group by icmpeqptno)").ToListAsync();
         }
         // Missing ItemCode List In Component Master Get
 

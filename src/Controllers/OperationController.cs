@@ -137,10 +137,9 @@ namespace Industries_WebApi.Controllers
                         {
                             string file = files[i];
                             var toBeMergeDocument = new iText.Kernel.Pdf.PdfDocument(new iText.Kernel.Pdf.PdfReader(file));
-                            // The arguments are a page range of the source document (from "page"
-                            // to its page count), not an insertion position. The running total in
-                            // "page" can therefore skip leading pages of later files.
-                            merger.Merge(toBeMergeDocument, page, toBeMergeDocument.GetNumberOfPages());
+                            // The arguments are a page range of the source document, not an
+                            // insertion position: every page of each file is appended.
+                            merger.Merge(toBeMergeDocument, 1, toBeMergeDocument.GetNumberOfPages());
                             page += toBeMergeDocument.GetNumberOfPages();
                             toBeMergeDocument.Close();
                         }

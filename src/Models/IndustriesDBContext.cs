@@ -97,6 +97,14 @@ namespace Industries_WebApi.Models
         public virtual DbSet<TableMaster> TableMasters { get; set; }
         public virtual DbSet<TableMasterHistory> TableMasterHistories { get; set; }
         public virtual DbSet<TrackreportList> TrackreportLists { get; set; }
+        public virtual DbSet<MissingItemcode> MissingItemcode { get; set; }
+        public virtual DbSet<NestingItemCodeList> NestingItemCodeListForInsert { get; set; }
+        public virtual DbSet<NestingItemCodeList> NestingItemCodeListForUpdate { get; set; }
+        public virtual DbSet<NestingPrintDetails> NestingPrintDetails { get; set; }
+        public virtual DbSet<OtherthanLaserList> OtherthanLaserList { get; set; }
+        public virtual DbSet<NestingItemcodeDetails> NestingItemcodeList { get; set; }
+        public virtual DbSet<ScannedCTQDetails> ScannedCTQDetails { get; set; }
+        public virtual DbSet<Trackreport> Trackreport { get; set; }
 
         /// <summary>
         /// Runs on every context instance, after any options passed to the constructor have been
@@ -113,6 +121,82 @@ namespace Industries_WebApi.Models
                 // backslash in the C# string yields a single one in the server name.
                 optionsBuilder.UseSqlServer("Server=.\\sqlexpress;Database=IndustriesDB;Trusted_Connection=True;");
             }
+        }
+
+        /// <summary>
+        /// The model's shape: the rows are written by the stored procedures, so most entities are
+        /// read-only and keyless.
+        /// </summary>
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<AssemblyMaster>().HasNoKey();
+            modelBuilder.Entity<AssemblyMasterHistory>().HasNoKey();
+            modelBuilder.Entity<ComponentMaster>().HasNoKey();
+            modelBuilder.Entity<ComponentMasterHistory>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedBoughtOutReport>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedComponentList>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedDummyPoadjust>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedLoadDayList>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedProcessList>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedReport>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedRmreport>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedStoreReportTable1>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedStoreReportTable2>().HasNoKey();
+            modelBuilder.Entity<ConsolidatedSummaryReport>().HasNoKey();
+            modelBuilder.Entity<CtqcheckList>().HasNoKey();
+            modelBuilder.Entity<Ctqmaster>().HasNoKey();
+            modelBuilder.Entity<CtqmasterHistory>().HasNoKey();
+            modelBuilder.Entity<Ctqmastergiven>().HasNoKey();
+            modelBuilder.Entity<CustomerMaster>().HasNoKey();
+            modelBuilder.Entity<CustomerMasterHistory>().HasNoKey();
+            modelBuilder.Entity<DummyMaster>().HasNoKey();
+            modelBuilder.Entity<DummyMasterHistory>().HasNoKey();
+            modelBuilder.Entity<IndividualBatch>().HasNoKey();
+            modelBuilder.Entity<IndividualBatchHistory>().HasNoKey();
+            modelBuilder.Entity<ItemMaster>().HasNoKey();
+            modelBuilder.Entity<ItemMasterHistory>().HasNoKey();
+            modelBuilder.Entity<ItemMasterRm>().HasNoKey();
+            modelBuilder.Entity<ItemMasterRmhistory>().HasNoKey();
+            modelBuilder.Entity<LoginForm>().HasNoKey();
+            modelBuilder.Entity<LoginMaster>().HasNoKey();
+            modelBuilder.Entity<MissingItemcodeinAssemblyMaster>().HasNoKey();
+            modelBuilder.Entity<MissingItemcodeinComponentMaster>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedBoughtOutReport>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedComponentList>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedLoadDayList>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedProcessList>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedReport>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedRmreport>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedStoreReportTable1>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedStoreReportTable2>().HasNoKey();
+            modelBuilder.Entity<MrpconsolidatedSummaryReport>().HasNoKey();
+            modelBuilder.Entity<Mrpmaster>().HasNoKey();
+            modelBuilder.Entity<NestingMaster>().HasNoKey();
+            modelBuilder.Entity<NestingMasterHistory>().HasNoKey();
+            modelBuilder.Entity<OpenPomaster>().HasNoKey();
+            modelBuilder.Entity<OpenPomasterHistory>().HasNoKey();
+            modelBuilder.Entity<PoitemCodeMatch>().HasNoKey();
+            modelBuilder.Entity<PoitemCodeMatchHistory>().HasNoKey();
+            modelBuilder.Entity<Pomaster>().HasNoKey();
+            modelBuilder.Entity<PomasterHistory>().HasNoKey();
+            modelBuilder.Entity<PriceMaster>().HasNoKey();
+            modelBuilder.Entity<PriceMasterHistory>().HasNoKey();
+            modelBuilder.Entity<SacconsolidatedReport>().HasNoKey();
+            modelBuilder.Entity<ScannedCtqrecordsProduction>().HasNoKey();
+            modelBuilder.Entity<ScannedCtqrecordsQuality>().HasNoKey();
+            modelBuilder.Entity<ScannedPhysicalQtyAcceptanceProduction>().HasNoKey();
+            modelBuilder.Entity<ScannedPhysicalQtyAcceptanceQuality>().HasNoKey();
+            modelBuilder.Entity<ScannedRecord>().HasNoKey();
+            modelBuilder.Entity<TableMaster>().HasNoKey();
+            modelBuilder.Entity<TableMasterHistory>().HasNoKey();
+            modelBuilder.Entity<TrackreportList>().HasNoKey();
+            modelBuilder.Entity<MissingItemcode>().HasNoKey().ToView(null);
+            modelBuilder.Entity<NestingItemCodeList>().HasNoKey().ToView(null);
+            modelBuilder.Entity<NestingPrintDetails>().HasNoKey().ToView(null);
+            modelBuilder.Entity<OtherthanLaserList>().HasNoKey().ToView(null);
+            modelBuilder.Entity<NestingItemcodeDetails>().HasNoKey().ToView(null);
+            modelBuilder.Entity<ScannedCTQDetails>().HasNoKey().ToView(null);
+            modelBuilder.Entity<Trackreport>().HasNoKey().ToView(null);
         }
     }
 }

@@ -47,6 +47,19 @@ namespace Industries_WebApi.Models
         /// </summary>
         public int ProcessNum { get; set; }
         public string ShortForm { get; set; }
+        public string ItemCategory { get; set; }
+        public string RMSize { get; set; }
+        public string AreaPer { get; set; }
+        public string MtrialCode { get; set; }
+        public decimal? CuttingPatternWidth { get; set; }
+        public decimal? CuttingPatternLegth { get; set; }
+        public string Category { get; set; }
+        public string StampImageurl { get; set; }
+        public string PatternImage { get; set; }
+        public string NestingImage { get; set; }
+        public string Productionnumber { get; set; }
+        public string DOU { get; set; }
+        public string Tagtagcode { get; set; }
 
     }
 }

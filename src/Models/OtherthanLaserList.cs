@@ -8,6 +8,10 @@ namespace Industries_WebApi.Models
         /// LoadDay is a string here.
         /// </summary>
         public string LoadDay { get; set; }
+        public string PlanningLoadDay { get; set; }
+        public string ShortForm { get; set; }
+        public string Location { get; set; }
+        public string BrandName { get; set; }
         public string Itemcode { get; set; }
         public string Itemdescription { get; set; }
         public int? Qty { get; set; }

@@ -9,6 +9,8 @@ namespace Industries_WebApi.Models
     public class ScannedCTQDetails
     {
         public string Itemdescription { get; set; }
+        public string Loadday { get; set; }
+        public string Loadcheckbatchno { get; set; }
         public string Revisionlevel { get; set; }
         public string Customername { get; set; }
         public string Drawingprojection { get; set; }

@@ -1,0 +1,9 @@
+#nullable disable
+
+namespace Industries_WebApi.Models
+{
+    public class ItemMasterRm
+    {
+        public string Itemcode { get; set; }
+    }
+}
