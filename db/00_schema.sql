@@ -1,3 +1,2 @@
 -- The database's own objects live in schema dbo, SQL Server's default schema.
 CREATE SCHEMA IF NOT EXISTS dbo;
-ALTER DATABASE "IndustriesDB" SET search_path = dbo;

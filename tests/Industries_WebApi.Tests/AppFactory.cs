@@ -21,8 +21,9 @@ namespace Industries_WebApi.Tests
     /// </summary>
     public class AppFactory : WebApplicationFactory<Program>
     {
-        public const string ConnectionString = "Host=127.0.0.1;Port=55432;Database=IndustriesDB;Username=postgres;Search Path=dbo";
         public static readonly string Root = FindRoot();
+        public static readonly string ConnectionString = Environment.GetEnvironmentVariable("ConnectionStrings__IndustriesDBConnection")
+            ?? (string)JObject.Parse(File.ReadAllText(Path.Combine(Root, "src/appsettings.json")))["ConnectionStrings"]["IndustriesDBConnection"];
         public readonly string Files = Directory.CreateTempSubdirectory("files").FullName + "/";
 
         static AppFactory()
