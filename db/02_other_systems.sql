@@ -115,7 +115,8 @@ CREATE TABLE IF NOT EXISTS dbo.tblprogramwisectqcount (
     itemcode varchar,
     process varchar,
     actualcount integer,
-    actuallocation varchar
+    actuallocation varchar,
+    loadcheckbatchno varchar
 );
 
 CREATE TABLE IF NOT EXISTS dbo.s_tmyctqproductionassemblyissue (
