@@ -129,9 +129,9 @@ namespace Industries_WebApi.Models
         /// </summary>
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
-            modelBuilder.Entity<AssemblyMaster>().HasNoKey();
+            modelBuilder.Entity<AssemblyMaster>().HasKey(e => e.AssemblyIdentity);
             modelBuilder.Entity<AssemblyMasterHistory>().HasNoKey();
-            modelBuilder.Entity<ComponentMaster>().HasNoKey();
+            modelBuilder.Entity<ComponentMaster>().HasKey(e => e.ItemCode);
             modelBuilder.Entity<ComponentMasterHistory>().HasNoKey();
             modelBuilder.Entity<ConsolidatedBoughtOutReport>().HasNoKey();
             modelBuilder.Entity<ConsolidatedComponentList>().HasNoKey();
@@ -144,18 +144,18 @@ namespace Industries_WebApi.Models
             modelBuilder.Entity<ConsolidatedStoreReportTable2>().HasNoKey();
             modelBuilder.Entity<ConsolidatedSummaryReport>().HasNoKey();
             modelBuilder.Entity<CtqcheckList>().HasNoKey();
-            modelBuilder.Entity<Ctqmaster>().HasNoKey();
+            modelBuilder.Entity<Ctqmaster>().HasKey(e => e.ItemcodeWithProcess);
             modelBuilder.Entity<CtqmasterHistory>().HasNoKey();
             modelBuilder.Entity<Ctqmastergiven>().HasNoKey();
-            modelBuilder.Entity<CustomerMaster>().HasNoKey();
+            modelBuilder.Entity<CustomerMaster>().HasKey(e => e.NewCustomerCode);
             modelBuilder.Entity<CustomerMasterHistory>().HasNoKey();
-            modelBuilder.Entity<DummyMaster>().HasNoKey();
+            modelBuilder.Entity<DummyMaster>().HasKey(e => e.LoaddaywithItemcode);
             modelBuilder.Entity<DummyMasterHistory>().HasNoKey();
-            modelBuilder.Entity<IndividualBatch>().HasNoKey();
+            modelBuilder.Entity<IndividualBatch>().HasKey(e => e.Partnumber);
             modelBuilder.Entity<IndividualBatchHistory>().HasNoKey();
-            modelBuilder.Entity<ItemMaster>().HasNoKey();
+            modelBuilder.Entity<ItemMaster>().HasKey(e => e.Itemcode);
             modelBuilder.Entity<ItemMasterHistory>().HasNoKey();
-            modelBuilder.Entity<ItemMasterRm>().HasNoKey();
+            modelBuilder.Entity<ItemMasterRm>().HasKey(e => e.Itemcode);
             modelBuilder.Entity<ItemMasterRmhistory>().HasNoKey();
             modelBuilder.Entity<LoginForm>().HasNoKey();
             modelBuilder.Entity<LoginMaster>().HasNoKey();
