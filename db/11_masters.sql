@@ -5,21 +5,7 @@
 -- stamping Updateddate; updates and deletes first copy the rows they overwrite or clear into the
 -- master's History table.
 
--- Copies master rows (a jsonb array) into a History table by column name, as the History models
--- describe; the History table's own identity is generated.
-CREATE OR REPLACE FUNCTION dbo.fnCopyToHistory(history regclass, masterrows jsonb) RETURNS void
-LANGUAGE plpgsql AS $$
-DECLARE
-    columns text;
-BEGIN
-    SELECT string_agg(quote_ident(attname), ', ' ORDER BY attnum) INTO columns
-    FROM pg_attribute
-    WHERE attrelid = history AND attnum > 0 AND NOT attisdropped AND attidentity = '';
-    EXECUTE format('INSERT INTO %s (%s) SELECT %s FROM jsonb_populate_recordset(NULL::%s, $1)',
-                   history, columns, columns, history)
-    USING masterrows;
-END
-$$;
+-- Old rows go to the History tables through dbo.fnMasterToHistory (db/10_masters.sql).
 
 -- LoginForms: one row of form access per LoginId; no History table.
 DROP TYPE IF EXISTS dbo.typeLoginForms CASCADE;
@@ -120,10 +106,8 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spUpdateNestingMaster(typNestingMaster jsonb) RETURNS void
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('nestingmasterhistories', jsonb_agg(m))
-    FROM nestingmasters m
-    WHERE m.itemcodewithnestingnum IN (SELECT t.itemcodewithnestingnum
-                                       FROM jsonb_populate_recordset(NULL::dbo.typeNestingMaster, typNestingMaster) t);
+    SELECT dbo.fnMasterToHistory('nestingmasters', 'nestingmasterhistories', 'itemcodewithnestingnum',
+        ARRAY(SELECT t.itemcodewithnestingnum FROM jsonb_populate_recordset(NULL::dbo.typeNestingMaster, typNestingMaster) t));
     UPDATE nestingmasters m
     SET (itemcodewithnestingnum, planningloadday, potype, process1, process2, itemcode,
          itemdescription, rmcode, rmdescription, qty, batchorindividual, nestingnumber, fy, loadday,
@@ -139,7 +123,7 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spDeleteNestingMaster() RETURNS void
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('nestingmasterhistories', jsonb_agg(m)) FROM nestingmasters m;
+    SELECT dbo.fnMasterToHistory('nestingmasters', 'nestingmasterhistories', 'itemcodewithnestingnum', NULL);
     DELETE FROM nestingmasters
 $$;
 
@@ -202,10 +186,8 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spUpdateOpenPOMaster(typOpenPOMaster jsonb) RETURNS SETOF openpomasters
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('openpomasterhistories', jsonb_agg(m))
-    FROM openpomasters m
-    WHERE m.powithitemcode IN (SELECT t.powithitemcode
-                               FROM jsonb_populate_recordset(NULL::dbo.typeOpenPOMaster, typOpenPOMaster) t);
+    SELECT dbo.fnMasterToHistory('openpomasters', 'openpomasterhistories', 'powithitemcode',
+        ARRAY(SELECT t.powithitemcode FROM jsonb_populate_recordset(NULL::dbo.typeOpenPOMaster, typOpenPOMaster) t));
     UPDATE openpomasters m
     SET (powithitemcode, customername, customercode, ponumber, podate, hsncode, poitemcode,
          itemcodeforloading, itemdescription, revisionlevel, unitcostorbasicprice, podeliveryqty,
@@ -223,7 +205,7 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spDeleteOpenPOMaster() RETURNS void
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('openpomasterhistories', jsonb_agg(m)) FROM openpomasters m;
+    SELECT dbo.fnMasterToHistory('openpomasters', 'openpomasterhistories', 'powithitemcode', NULL);
     DELETE FROM openpomasters
 $$;
 
@@ -249,10 +231,8 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spUpdatePOItemCodeMatch(typPOItemCodeMatch jsonb) RETURNS SETOF poitemcodematches
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('poitemcodematchhistories', jsonb_agg(m))
-    FROM poitemcodematches m
-    WHERE m.poitemcode IN (SELECT t.poitemcode
-                           FROM jsonb_populate_recordset(NULL::dbo.typePOItemCodeMatch, typPOItemCodeMatch) t);
+    SELECT dbo.fnMasterToHistory('poitemcodematches', 'poitemcodematchhistories', 'poitemcode',
+        ARRAY(SELECT t.poitemcode FROM jsonb_populate_recordset(NULL::dbo.typePOItemCodeMatch, typPOItemCodeMatch) t));
     UPDATE poitemcodematches m
     SET (poitemcode, itemcodeforloading, createdby, modifiedby, updateddate)
       = (t.poitemcode, t.itemcodeforloading, t.createdby, t.modifiedby, localtimestamp)
@@ -263,7 +243,7 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spDeletePOItemCodeMatch() RETURNS void
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('poitemcodematchhistories', jsonb_agg(m)) FROM poitemcodematches m;
+    SELECT dbo.fnMasterToHistory('poitemcodematches', 'poitemcodematchhistories', 'poitemcode', NULL);
     DELETE FROM poitemcodematches
 $$;
 
@@ -305,10 +285,8 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spUpdatePOMaster(typPOMaster jsonb) RETURNS SETOF pomasters
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('pomasterhistories', jsonb_agg(m))
-    FROM pomasters m
-    WHERE m.powithitemcode IN (SELECT t.powithitemcode
-                               FROM jsonb_populate_recordset(NULL::dbo.typePOMaster, typPOMaster) t);
+    SELECT dbo.fnMasterToHistory('pomasters', 'pomasterhistories', 'powithitemcode',
+        ARRAY(SELECT t.powithitemcode FROM jsonb_populate_recordset(NULL::dbo.typePOMaster, typPOMaster) t));
     UPDATE pomasters m
     SET (powithitemcode, customername, customercode, ponumber, podate, pomodifieddate, potype,
          poscanedimage, hsncode, salesordernumber, poitemcode, itemcodeforloading, itemdescription,
@@ -332,17 +310,15 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spDeletePOMaster() RETURNS void
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('pomasterhistories', jsonb_agg(m)) FROM pomasters m;
+    SELECT dbo.fnMasterToHistory('pomasters', 'pomasterhistories', 'powithitemcode', NULL);
     DELETE FROM pomasters
 $$;
 
 -- Sets the posted PO lines' load day (PlanningLoadDay, the day the load-day lists read).
 CREATE OR REPLACE FUNCTION dbo.spUpdatePOLoadday(typPOMaster jsonb, Loadday varchar) RETURNS SETOF pomasters
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('pomasterhistories', jsonb_agg(m))
-    FROM pomasters m
-    WHERE m.powithitemcode IN (SELECT t.powithitemcode
-                               FROM jsonb_populate_recordset(NULL::dbo.typePOMaster, typPOMaster) t);
+    SELECT dbo.fnMasterToHistory('pomasters', 'pomasterhistories', 'powithitemcode',
+        ARRAY(SELECT t.powithitemcode FROM jsonb_populate_recordset(NULL::dbo.typePOMaster, typPOMaster) t));
     UPDATE pomasters m
     SET planningloadday = Loadday, updateddate = localtimestamp
     WHERE m.powithitemcode IN (SELECT t.powithitemcode
@@ -377,10 +353,8 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spUpdatePriceMaster(typPriceMaster jsonb) RETURNS SETOF pricemasters
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('pricemasterhistories', jsonb_agg(m))
-    FROM pricemasters m
-    WHERE m.itemcode IN (SELECT t.itemcode
-                         FROM jsonb_populate_recordset(NULL::dbo.typePriceMaster, typPriceMaster) t);
+    SELECT dbo.fnMasterToHistory('pricemasters', 'pricemasterhistories', 'itemcode',
+        ARRAY(SELECT t.itemcode FROM jsonb_populate_recordset(NULL::dbo.typePriceMaster, typPriceMaster) t));
     UPDATE pricemasters m
     SET (itemcode, description, referencestandard, equivalenttornerenitemcode, customer,
          customercode, hsncode, revisionlevel, uom, suom, basicprice, taxset, taxclass, fulladdress,
@@ -395,6 +369,6 @@ $$;
 
 CREATE OR REPLACE FUNCTION dbo.spDeletePriceMaster() RETURNS void
 LANGUAGE sql AS $$
-    SELECT dbo.fnCopyToHistory('pricemasterhistories', jsonb_agg(m)) FROM pricemasters m;
+    SELECT dbo.fnMasterToHistory('pricemasters', 'pricemasterhistories', 'itemcode', NULL);
     DELETE FROM pricemasters
 $$;
