@@ -46,14 +46,15 @@ $$;
 -- rows (SELECT jsonb_agg(e) FROM dbo.fnExplodeAssembly(…) e); each caller inserts the rows into
 -- its own tables with its own load day.
 
--- Summary: one row per item of the explosion, Qty and FinalQty summed over its occurrences.
+-- Summary: one row per item of the explosion, Qty and FinalQty summed over its occurrences (the
+-- item's description is the same in every occurrence unless the masters differ; min() takes one).
 CREATE OR REPLACE FUNCTION dbo.fnConsolidatedSummary(p_rows jsonb)
 RETURNS TABLE (itemcode varchar, description varchar, lc1 integer, lc2 varchar, qty integer, finalqty integer)
 LANGUAGE sql STABLE AS $$
-    SELECT e.itemcode, e.description, e.lc1, e.lc2, sum(e.qty)::int, sum(e.finalqty)::int
+    SELECT e.itemcode, min(e.description), e.lc1, e.lc2, sum(e.qty)::int, sum(e.finalqty)::int
     FROM jsonb_to_recordset(coalesce(p_rows, '[]'::jsonb))
          AS e(itemcode varchar, description varchar, lc1 integer, lc2 varchar, qty integer, finalqty integer)
-    GROUP BY e.itemcode, e.description, e.lc1, e.lc2
+    GROUP BY e.itemcode, e.lc1, e.lc2
     ORDER BY e.itemcode
 $$;
 
@@ -87,12 +88,12 @@ $$;
 CREATE OR REPLACE FUNCTION dbo.fnConsolidatedBoughtOut(p_rows jsonb)
 RETURNS TABLE (itemcode varchar, description varchar, lc1 integer, lc2 varchar, finalqty integer)
 LANGUAGE sql STABLE AS $$
-    SELECT e.itemcode, e.description, e.lc1, e.lc2, sum(e.finalqty)::int
+    SELECT e.itemcode, min(e.description), e.lc1, e.lc2, sum(e.finalqty)::int
     FROM jsonb_to_recordset(coalesce(p_rows, '[]'::jsonb))
          AS e(itemcode varchar, description varchar, lc1 integer, lc2 varchar, finalqty integer)
     WHERE NOT EXISTS (SELECT 1 FROM dbo.componentmasters c WHERE c.itemcode = e.itemcode)
       AND NOT EXISTS (SELECT 1 FROM dbo.assemblymasters a WHERE a.assemblynumber = e.itemcode)
-    GROUP BY e.itemcode, e.description, e.lc1, e.lc2
+    GROUP BY e.itemcode, e.lc1, e.lc2
     ORDER BY e.itemcode
 $$;
 
