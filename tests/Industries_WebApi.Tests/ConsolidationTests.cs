@@ -14,23 +14,36 @@ namespace Industries_WebApi.Tests
         public ConsolidationTests(AppFactory app) => _app = app;
 
         /// <summary>
-        /// Frame A1 = 2 x bracket S1 + 4 x bolt B1 (bought out); S1 = 3 x plate P1 (sheet, 100 x 200)
-        /// + 1 x rod R1 (length 500). Scrap 10 % on table 1, 5 % on table 2; the plate's raw material
-        /// is a 1000 x 2000 sheet.
+        /// Masters through their endpoints; the table master and the POs (whose endpoints are not on
+        /// main yet) and the given CTQ master (which has none) through SQL. Frame A1 = 2 x bracket S1
+        /// + 4 x bolt B1 (bought out); S1 = 3 x plate P1 (sheet, 100 x 200) + 1 x rod R1 (length 500).
+        /// Scrap 10 % on table 1, 5 % on table 2; the plate's raw material is a 1000 x 2000 sheet.
         /// </summary>
-        private static async Task Masters()
+        private async Task Masters()
         {
             await AppFactory.Sql("TRUNCATE assemblymasters, componentmasters, tablemasters, ctqmasters, ctqmastergivens, pomasters, dummymasters, " +
                 "consolidatedreports, ctqchecklists, consolidatedloaddaylists, consolidatedsummaryreports, consolidatedprocesslists, " +
                 "consolidatedcomponentlists, consolidatedrmreports, consolidatedstorereporttable1s, consolidatedstorereporttable2s, " +
                 "consolidatedboughtoutreports, consolidateddummypoadjusts, sacconsolidatedreports");
-            await AppFactory.Sql("INSERT INTO assemblymasters (assemblynumber, assemblydescription, itemcode, itemcodedescription, qty) VALUES " +
-                "('A1', 'Frame', 'S1', 'Bracket', 2), ('A1', 'Frame', 'B1', 'Bolt', 4), ('S1', 'Bracket', 'P1', 'Plate', 3), ('S1', 'Bracket', 'R1', 'Rod', 1)");
-            await AppFactory.Sql("INSERT INTO componentmasters (itemcode, description, rmcode, rmdescription, size1, size2, size3, remarks) VALUES " +
-                "('P1', 'Plate', 'RM-PL', 'MS plate 10', '10', '100', '200', 'deburr'), ('R1', 'Rod', 'RM-RD', 'MS rod 20', '20', '500', NULL, NULL), " +
-                "('RM-PL', 'MS plate 10', NULL, NULL, '10', '1000', '2000', NULL)");
+            await _app.Send(HttpMethod.Post, "/api/AssemblyMaster", new[]
+            {
+                new { AssemblyNumber = "A1", AssemblyDescription = "Frame", Itemcode = "S1", ItemcodeDescription = "Bracket", Qty = 2 },
+                new { AssemblyNumber = "A1", AssemblyDescription = "Frame", Itemcode = "B1", ItemcodeDescription = "Bolt", Qty = 4 },
+                new { AssemblyNumber = "S1", AssemblyDescription = "Bracket", Itemcode = "P1", ItemcodeDescription = "Plate", Qty = 3 },
+                new { AssemblyNumber = "S1", AssemblyDescription = "Bracket", Itemcode = "R1", ItemcodeDescription = "Rod", Qty = 1 },
+            });
+            await _app.Send(HttpMethod.Post, "/api/ComponentMaster", new[]
+            {
+                new { ItemCode = "P1", Description = "Plate", Rmcode = "RM-PL", Rmdescription = "MS plate 10", Size1 = "10", Size2 = "100", Size3 = "200", Remarks = "deburr" },
+                new { ItemCode = "R1", Description = "Rod", Rmcode = "RM-RD", Rmdescription = "MS rod 20", Size1 = "20", Size2 = "500", Size3 = (string)null, Remarks = (string)null },
+                new { ItemCode = "RM-PL", Description = "MS plate 10", Rmcode = (string)null, Rmdescription = (string)null, Size1 = "10", Size2 = "1000", Size3 = "2000", Remarks = (string)null },
+            });
+            await _app.Send(HttpMethod.Post, "/api/CTQMaster", new[]
+            {
+                new { ItemcodeWithProcess = "P1LASER", Itemcode = "P1", Process = "LASER" },
+                new { ItemcodeWithProcess = "P1BEND", Itemcode = "P1", Process = "BEND" },
+            });
             await AppFactory.Sql("INSERT INTO tablemasters (tabletype, scrappercent) VALUES (1, 10), (2, 5)");
-            await AppFactory.Sql("INSERT INTO ctqmasters (itemcodewithprocess, itemcode, process) VALUES ('P1LASER', 'P1', 'LASER'), ('P1BEND', 'P1', 'BEND')");
             await AppFactory.Sql("INSERT INTO ctqmastergivens (itemcode, levelcode1, levelcode2, process1, process2) VALUES ('P1', 3, '3.1', 'LASER', 'BEND')");
         }
 
@@ -39,10 +52,12 @@ namespace Industries_WebApi.Tests
                 "podeliverydate, customerserviceloadday, planningloadday, status) VALUES ({0}, {1}, 'ACME', 'C-A1', 'A1', 'Frame', {2}, '2026-12-20', 'CS1', {3}, {4})",
                 ponumber + "A1", ponumber, qty, loadday, status);
 
-        private static Task Dummy(string key, string loadday, string status, int qty, string adjustedIn, int adjustedQty) =>
-            AppFactory.Sql("INSERT INTO dummymasters (loaddaywithitemcode, itemcodeforloading, itemdescription, deliveryqty, customerserviceloadday, " +
-                "planningloadday, status, adjustedinpoloadday1, adjustedqty1) VALUES ({0}, 'A1', 'Frame', {1}, 'CS1', {2}, {3}, {4}, {5})",
-                key, qty, loadday, status, adjustedIn, adjustedQty);
+        private Task Dummy(string key, string loadday, string status, int qty, string adjustedIn, int adjustedQty) =>
+            _app.Send(HttpMethod.Post, "/api/DummyMaster", new[]
+            {
+                new { LoaddaywithItemcode = key, ItemcodeforLoading = "A1", Itemdescription = "Frame", DeliveryQty = qty, CustomerServiceLoadDay = "CS1",
+                      PlanningLoadDay = loadday, Status = status, AdjustedinPoloadday1 = adjustedIn, AdjustedQty1 = adjustedQty },
+            });
 
         private static JArray Section(JToken report, string key) => (JArray)report.Single(s => (string)s["key"] == key)["value"];
 
