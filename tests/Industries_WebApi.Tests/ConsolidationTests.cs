@@ -155,6 +155,18 @@ namespace Industries_WebApi.Tests
         }
 
         [Fact]
+        public async Task ADayWithoutApprovedLinesGivesEveryKeyWithNoRows()
+        {
+            await Masters();
+            await Po("PO1", "LD1", "OPEN", 5);
+
+            var report = await _app.Get("/api/Consolidation/ConsolidateReport/LD1");
+
+            Assert.Equal(10, report.Count());
+            Assert.All(report, section => Assert.Empty(section["value"]));
+        }
+
+        [Fact]
         public async Task DummyConsolidateReportExplodesTheApprovedDummyLinesOfTheDay()
         {
             await Masters();
