@@ -14,9 +14,9 @@ namespace Industries_WebApi.Tests
         public ConsolidationTests(AppFactory app) => _app = app;
 
         /// <summary>
-        /// Masters through their endpoints; the table master and the POs (whose endpoints are not on
-        /// main yet) and the given CTQ master (which has none) through SQL. Frame A1 = 2 x bracket S1
-        /// + 4 x bolt B1 (bought out); S1 = 3 x plate P1 (sheet, 100 x 200) + 1 x rod R1 (length 500).
+        /// Masters through their endpoints; the table master and the given CTQ master (which have
+        /// none) through SQL. Frame A1 = 2 x bracket S1 + 4 x bolt B1 (bought out); S1 = 3 x plate
+        /// P1 (sheet, 100 x 200) + 1 x rod R1 (length 500).
         /// Scrap 10 % on table 1, 5 % on table 2; the plate's raw material is a 1000 x 2000 sheet.
         /// </summary>
         private async Task Masters()
@@ -47,10 +47,13 @@ namespace Industries_WebApi.Tests
             await AppFactory.Sql("INSERT INTO ctqmastergivens (itemcode, levelcode1, levelcode2, process1, process2) VALUES ('P1', 3, '3.1', 'LASER', 'BEND')");
         }
 
-        private static Task Po(string ponumber, string loadday, string status, int qty) =>
-            AppFactory.Sql("INSERT INTO pomasters (powithitemcode, ponumber, customername, poitemcode, itemcodeforloading, itemdescription, podeliveryqty, " +
-                "podeliverydate, customerserviceloadday, planningloadday, status) VALUES ({0}, {1}, 'ACME', 'C-A1', 'A1', 'Frame', {2}, '2026-12-20', 'CS1', {3}, {4})",
-                ponumber + "A1", ponumber, qty, loadday, status);
+        private Task Po(string ponumber, string loadday, string status, int qty) =>
+            _app.Send(HttpMethod.Post, "/api/POMaster", new[]
+            {
+                new { PowithItemCode = ponumber + "A1", Ponumber = ponumber, CustomerName = "ACME", Poitemcode = "C-A1", ItemcodeforLoading = "A1",
+                      Itemdescription = "Frame", PodeliveryQty = qty, PodeliveryDate = "2026-12-20", CustomerServiceLoadDay = "CS1",
+                      PlanningLoadDay = loadday, Status = status },
+            });
 
         private Task Dummy(string key, string loadday, string status, int qty, string adjustedIn, int adjustedQty) =>
             _app.Send(HttpMethod.Post, "/api/DummyMaster", new[]
@@ -147,7 +150,8 @@ namespace Industries_WebApi.Tests
             await Masters();
             await Po("PO1", "LD1", "APPROVED", 5);
             await _app.Get("/api/Consolidation/ConsolidateReport/LD1");
-            await AppFactory.Sql("UPDATE pomasters SET podeliveryqty = 9");
+            await _app.Send(HttpMethod.Put, "/api/POMaster/PO1/A1", new { PowithItemCode = "PO1A1", Ponumber = "PO1", ItemcodeforLoading = "A1", PodeliveryQty = 9, PlanningLoadDay = "LD1", Status = "APPROVED" });
+            Assert.Equal(9, (int)(await _app.Get("/api/Consolidation/LoadDayList")).Single()["podeliveryQty"]);
 
             var summary = Section(await _app.Get("/api/Consolidation/ConsolidateReport/LD1"), "summary");
 
