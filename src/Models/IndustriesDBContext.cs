@@ -159,8 +159,16 @@ namespace Industries_WebApi.Models
             modelBuilder.Entity<ItemMasterRmhistory>().HasNoKey();
             modelBuilder.Entity<LoginForm>().HasNoKey();
             modelBuilder.Entity<LoginMaster>().HasNoKey();
-            modelBuilder.Entity<MissingItemcodeinAssemblyMaster>().HasNoKey();
-            modelBuilder.Entity<MissingItemcodeinComponentMaster>().HasNoKey();
+            modelBuilder.Entity<MissingItemcodeinAssemblyMaster>(entity =>
+            {
+                entity.HasNoKey();
+                entity.Property(e => e.Itemcode).HasColumnName("sno");
+            });
+            modelBuilder.Entity<MissingItemcodeinComponentMaster>(entity =>
+            {
+                entity.HasNoKey();
+                entity.Property(e => e.Itemcode).HasColumnName("sno");
+            });
             modelBuilder.Entity<MrpconsolidatedBoughtOutReport>().HasNoKey();
             modelBuilder.Entity<MrpconsolidatedComponentList>().HasNoKey();
             modelBuilder.Entity<MrpconsolidatedLoadDayList>().HasNoKey();
@@ -191,12 +199,53 @@ namespace Industries_WebApi.Models
             modelBuilder.Entity<TableMasterHistory>().HasNoKey();
             modelBuilder.Entity<TrackreportList>().HasNoKey();
             modelBuilder.Entity<MissingItemcode>().HasNoKey().ToView(null);
-            modelBuilder.Entity<NestingItemCodeList>().HasNoKey().ToView(null);
-            modelBuilder.Entity<NestingPrintDetails>().HasNoKey().ToView(null);
-            modelBuilder.Entity<OtherthanLaserList>().HasNoKey().ToView(null);
-            modelBuilder.Entity<NestingItemcodeDetails>().HasNoKey().ToView(null);
-            modelBuilder.Entity<ScannedCTQDetails>().HasNoKey().ToView(null);
-            modelBuilder.Entity<Trackreport>().HasNoKey().ToView(null);
+            modelBuilder.Entity<NestingItemCodeList>(entity =>
+            {
+                entity.HasNoKey().ToView(null);
+                entity.Ignore(e => e.FinalQty);
+            });
+            modelBuilder.Entity<NestingPrintDetails>(entity =>
+            {
+                entity.HasNoKey().ToView(null);
+                entity.Property(e => e.Nestingno).HasColumnName("nestnum");
+                entity.Property(e => e.MtrialCode).HasColumnName("rmcode");
+                IgnoreAllBut(entity, "CustomerCode", "LoadingDDay", "Nestingno", "Itemcode", "Pattern", "RMSize", "MtrialCode", "Nesting", "Heat_batch", "PrintNum", "StartDt");
+            });
+            modelBuilder.Entity<OtherthanLaserList>(entity =>
+            {
+                entity.HasNoKey().ToView(null);
+                IgnoreAllBut(entity, "Itemcode");
+            });
+            modelBuilder.Entity<NestingItemcodeDetails>(entity =>
+            {
+                entity.HasNoKey().ToView(null);
+                entity.Ignore(e => e.Qty);
+            });
+            modelBuilder.Entity<ScannedCTQDetails>(entity =>
+            {
+                entity.HasNoKey().ToView(null);
+                IgnoreAllBut(entity, "Apay");
+            });
+            modelBuilder.Entity<Trackreport>(entity =>
+            {
+                entity.HasNoKey().ToView(null);
+                IgnoreAllBut(entity, "TotalAllowedLocations");
+            });
+        }
+
+        /// <summary>
+        /// For an entity that only given SQL fills: the properties no query of it returns are not
+        /// mapped.
+        /// </summary>
+        private static void IgnoreAllBut<T>(Microsoft.EntityFrameworkCore.Metadata.Builders.EntityTypeBuilder<T> entity, params string[] returned) where T : class
+        {
+            foreach (var property in typeof(T).GetProperties())
+            {
+                if (System.Array.IndexOf(returned, property.Name) < 0)
+                {
+                    entity.Ignore(property.Name);
+                }
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 #nullable disable
 
 namespace Industries_WebApi.Models
@@ -60,6 +62,13 @@ namespace Industries_WebApi.Models
         public string Productionnumber { get; set; }
         public string DOU { get; set; }
         public string Tagtagcode { get; set; }
+        public string CustomerCode { get; set; }
+        public DateTime? LoadingDDay { get; set; }
+        public string Pattern { get; set; }
+        public string Nesting { get; set; }
+        public string Heat_batch { get; set; }
+        public int? PrintNum { get; set; }
+        public DateTime? StartDt { get; set; }
 
     }
 }

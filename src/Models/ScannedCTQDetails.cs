@@ -73,5 +73,6 @@ namespace Industries_WebApi.Models
         public string Max10 { get; set; }
         public string Specifiedmin10 { get; set; }
         public string Specifiedmax10 { get; set; }
+        public int? Apay { get; set; }
     }
 }

@@ -47,5 +47,6 @@ namespace Industries_WebApi.Models
         public string color14 { get; set; }
         public string Process15 { get; set; }
         public string color15 { get; set; }
+        public string TotalAllowedLocations { get; set; }
     }
 }

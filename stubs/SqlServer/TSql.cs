@@ -56,7 +56,7 @@ namespace Microsoft.Data.SqlClient
                     .Select(a => (a[0].TrimStart('@'), a.Length > 1 ? a[1] : a[0]));
                 return Call(exec.Groups["proc"].Value, args);
             }
-            return sql;
+            return TSqlText.Translate(sql);
         }
 
         /// <summary>A stored procedure stands as a function: its call, with arguments by name.</summary>
