@@ -371,7 +371,8 @@ namespace Microsoft.Data.SqlClient
             foreach (var node in nodes)
             {
                 int prev = Prev(piece, piece.Count);
-                bool starts = node.Is("DECLARE") || node.Is("IF") || node.Is("ELSE") || node.Is("SET") && prev < 0
+                int head = Next(piece, -1);
+                bool starts = node.Is("DECLARE") || node.Is("IF") || node.Is("ELSE") || node.Is("SET") && !(head >= 0 && piece[head].Is("UPDATE"))
                     || node.Is("SELECT") && (prev < 0 || !(piece[prev].Kind == Kind.Word && Continuations.Contains(piece[prev].Text)));
                 if (node.IsSym(";") || starts)
                 {
@@ -419,6 +420,10 @@ namespace Microsoft.Data.SqlClient
                 var v = piece[name].Text;
                 vars.Values.TryGetValue(v, out var old);
                 vars.Values[v] = (old.Type, Cast(Rewrite(piece.GetRange(equals + 1, piece.Count - equals - 1), vars), old.Type));
+            }
+            else if (piece[first].Is("SET"))
+            {
+                // A session option (SET NOCOUNT ON, …): nothing to run.
             }
             else if (piece[first].Is("SELECT") && IsAssignment(piece, first))
             {
