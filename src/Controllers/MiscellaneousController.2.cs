@@ -21,7 +21,13 @@ namespace Industries_WebApi.Controllers
 
             List< NestingPrintDetails> nestingDataList = new List<NestingPrintDetails>();
 
-           
+            foreach (var item in otherthanLaserList)
+            {
+                // Each posted row is one nesting of its whole Qty, processed once and numbered from 1.
+                nestingDataList.Add(new NestingPrintDetails() { PlanningLoadDay = item.LoadDay, Itemcode = item.Itemcode, Itemdescription = item.Itemdescription, Qty = item.Qty, NestingQty = item.Qty, ProcessQty = 1, StartPosition = 1, BatchOrIndividual = item.BatchOrIndividual, customername = item.customername, ShortForm = item.ShortForm,
+                    Process1 = item.Process1, Process2 = item.Process2, Process3 = item.Process3, Process4 = item.Process4, Process5 = item.Process5, Process6 = item.Process6, Process7 = item.Process7, Process8 = item.Process8,
+                    Process9 = item.Process9, Process10 = item.Process10, Process11 = item.Process11, Process12 = item.Process12, Process13 = item.Process13, Process14 = item.Process14, Process15 = item.Process15 });
+            }
 
             return Ok(generateQRData(nestingDataList));
         }
