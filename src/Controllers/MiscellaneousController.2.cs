@@ -231,6 +231,7 @@ namespace Industries_WebApi.Controllers
             printItem.Process13 = L.Process13;
             printItem.Process14 = L.Process14;
             printItem.Process15 = L.Process15;
+            printItem.ShortForm = L.ShortForm;
             printItem.ProcessNum = processNum;
 
 
