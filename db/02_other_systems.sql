@@ -63,12 +63,18 @@ CREATE TABLE IF NOT EXISTS dbo.tcpn_rmlcsheet_sap_details_dummy (
     loadingdate varchar
 );
 
+-- The loading sheet also names each line's customer, location and brand.
 CREATE TABLE IF NOT EXISTS dbo.tcpn_rmlcsheet_sap_details_loading (
     itemcode varchar,
-    loadingdday varchar
+    loadingdday varchar,
+    customercode varchar,
+    location varchar,
+    brandname varchar
 );
 
--- Nesting indents: one row per item, nesting and print of a loading day.
+-- Nesting indents: one row per item, nesting and print of a loading day, with the nesting
+-- program's drawing data that the nesting print list shows (category, area, cutting pattern, stamp
+-- image, DOU, tag code).
 CREATE TABLE IF NOT EXISTS dbo.tcpn_rmlcsheet_nestingindent (
     customercode varchar,
     loadingday varchar,
@@ -86,7 +92,15 @@ CREATE TABLE IF NOT EXISTS dbo.tcpn_rmlcsheet_nestingindent (
     process varchar,
     approvedpercentage numeric,
     actualpqty numeric,
-    allowedlocations varchar
+    allowedlocations varchar,
+    itemcategory varchar,
+    areaper varchar,
+    cuttingpatternwidth numeric,
+    cuttingpatternlegth numeric,
+    category varchar,
+    stampimage varchar,
+    dou varchar,
+    tagtagcode varchar
 );
 
 CREATE TABLE IF NOT EXISTS dbo.tcpn_rmlcsheet_nestingindent_ignore_item (

@@ -3,11 +3,11 @@
 -- matches and the missing item codes. Each stands as a function named as the code calls it; the
 -- raw-SQL twins in MiscellaneousController.cs show the rules most of them follow.
 
--- The final quantity of an item for a load day, as the consolidation's process list holds it
--- (NULL when the item has not been consolidated for that day).
+-- The final quantity of a component for a load day, as the day's (or dummy day's) consolidation
+-- left it in the component list (NULL when the item was not consolidated for that day).
 CREATE OR REPLACE FUNCTION dbo.fnNestingFinalQty(loadday varchar, itemcode varchar)
 RETURNS integer LANGUAGE sql STABLE AS $$
-    SELECT sum(p.finalqty)::int FROM consolidatedprocesslists p WHERE p.loadday = $1 AND p.itemcode = $2
+    SELECT sum(p.finalqty)::int FROM consolidatedcomponentlists p WHERE p.loadday = $1 AND p.itemcode = $2
 $$;
 
 -- Load days of the SAP RM loading sheet.
@@ -89,7 +89,7 @@ $$;
 -- One row per print of a load day's nesting indent: the indent row (customer, print number,
 -- pattern and nesting images) with the nesting master row of the same item and nesting number
 -- (quantities, batch or individual, positions), the customer's name and short form, and the
--- item's process steps from the consolidation. ignored tells whether the item is on the ignore
+-- item's process steps from the consolidation's component list. ignored tells whether the item is on the ignore
 -- list of that day and nesting number.
 CREATE OR REPLACE FUNCTION dbo.fnNestingLabelRows(loadday varchar)
 RETURNS TABLE (PrintNum integer, Nestingnumber varchar, ignored boolean, PlanningLoadDay varchar, Itemcode varchar,
@@ -114,7 +114,7 @@ LANGUAGE sql STABLE AS $$
     FROM tcpn_rmlcsheet_nestingindent a
     JOIN nestingmasters m ON m.planningloadday = $1 AND m.itemcode = a.itemcode AND m.nestingnumber = a.nestingnumber
     LEFT JOIN customermasters c ON c.customercode = a.customercode
-    LEFT JOIN consolidatedprocesslists p ON p.loadday = $1 AND p.itemcode = a.itemcode
+    LEFT JOIN consolidatedcomponentlists p ON p.loadday = $1 AND p.itemcode = a.itemcode
     WHERE a.loadingday = $1
 $$;
 
@@ -184,7 +184,7 @@ LANGUAGE sql STABLE AS $$
     FROM tcpn_rmlcsheet_sap_details_loading a
     LEFT JOIN individualbatches b ON b.partnumber = a.itemcode
     LEFT JOIN customermasters c ON c.customercode = a.customercode
-    LEFT JOIN consolidatedprocesslists p ON p.loadday = $1 AND p.itemcode = a.itemcode
+    LEFT JOIN consolidatedcomponentlists p ON p.loadday = $1 AND p.itemcode = a.itemcode
     WHERE a.loadingdday = $1
       AND NOT EXISTS (SELECT 1 FROM tcpn_rmlcsheet_nestingindent n WHERE n.itemcode = a.itemcode AND n.loadingdday = a.loadingdday)
     ORDER BY 3

@@ -24,11 +24,33 @@ namespace Industries_WebApi.Tests
 
         private static string[] Field(JToken list, string name) => list.Select(x => (string)x[name]).ToArray();
 
-        private static async Task Consolidated(string loadday, string itemcode, string description, int finalQty, string process1, string process2)
+        /// <summary>
+        /// Consolidates a load day (or a dummy load day) through the API: one approved line of
+        /// frames F, each made of the given components, whose processes the given CTQ master holds.
+        /// </summary>
+        private async Task Consolidate(string loadday, bool dummy, int frames, params (string Item, int Qty, string Process1, string Process2)[] parts)
         {
-            await AppFactory.Sql("INSERT INTO consolidatedprocesslists (loadday, itemcode, description, finalqty, process1, process2) VALUES ({0}, {1}, {2}, {3}, {4}, {5})",
-                loadday, itemcode, description, finalQty, process1, process2);
+            await Clear("assemblymasters", "componentmasters", "ctqmastergivens", "pomasters", "dummymasters", "consolidatedreports", "consolidatedcomponentlists", "consolidatedprocesslists", "consolidatedrmreports");
+            await _app.Send(HttpMethod.Post, "/api/AssemblyMaster", parts.Select(p => new { AssemblyNumber = "F", AssemblyDescription = "Frame", Itemcode = p.Item, ItemcodeDescription = "Part " + p.Item, Qty = p.Qty }));
+            await _app.Send(HttpMethod.Post, "/api/ComponentMaster", parts.Select(p => new { ItemCode = p.Item, Description = "Part " + p.Item, Rmcode = "RM-A", Size1 = "10" }));
+            foreach (var p in parts)
+            {
+                await AppFactory.Sql("INSERT INTO ctqmastergivens (itemcode, process1, process2) VALUES ({0}, {1}, {2})", p.Item, p.Process1, p.Process2);
+            }
+            if (dummy)
+            {
+                await _app.Send(HttpMethod.Post, "/api/DummyMaster", new[] { new { LoaddaywithItemcode = loadday + "F", ItemcodeforLoading = "F", DeliveryQty = frames, PlanningLoadDay = loadday, Status = "APPROVED" } });
+                await _app.Get("/api/DummyConsolidation/DummyConsolidateReport/" + loadday);
+            }
+            else
+            {
+                await _app.Send(HttpMethod.Post, "/api/POMaster", new[] { new { PowithItemCode = "PO-" + loadday, Ponumber = "PO-" + loadday, ItemcodeforLoading = "F", PodeliveryQty = frames, PlanningLoadDay = loadday, Status = "APPROVED" } });
+                await _app.Get("/api/Consolidation/ConsolidateReport/" + loadday);
+            }
         }
+
+        private Task Customer(string code, string name, string shortForm) =>
+            _app.Send(HttpMethod.Post, "/api/CustomerMaster", new[] { new { CustomerCode = code, CustomerName = name, ShortForm = shortForm } });
 
         private static async Task SapDetail(string table, string loadingDate, string rmSize, string rmCode, string itemcode)
         {
@@ -42,27 +64,28 @@ namespace Industries_WebApi.Tests
                 loadday, nestingNumber, itemcode, printNum, customerCode);
         }
 
-        private static async Task Master(string loadday, string nestingNumber, string itemcode, string batchOrIndividual, int? qty, int? nestingQty, int? processQty, int? startPosition)
-        {
-            await AppFactory.Sql("INSERT INTO nestingmasters (itemcodewithnestingnum, planningloadday, itemcode, itemdescription, qty, batchorindividual, nestingnumber, nestingno, nestingqty, processqty, startposition, endposition, printflag)"
-                + " VALUES ({2} || {1}, {0}, {2}, 'Desc ' || {2}, {4}, {3}, {1}, 'NO-' || {1}, {5}, {6}, {7}, {8}, 0)",
-                loadday, nestingNumber, itemcode, batchOrIndividual, qty, nestingQty, processQty, startPosition, startPosition + nestingQty * processQty - 1);
-        }
+        private static object Nesting(string loadday, string nestingNumber, string itemcode, string batchOrIndividual, int? qty, int? nestingQty, int? processQty, int? startPosition) =>
+            new { ItemcodewithNestingnum = itemcode + nestingNumber, PlanningLoadDay = loadday, Itemcode = itemcode, Itemdescription = "Desc " + itemcode, Qty = qty, BatchOrIndividual = batchOrIndividual,
+                  Nestingnumber = nestingNumber, Nestingno = "NO-" + nestingNumber, NestingQty = nestingQty, ProcessQty = processQty, StartPosition = startPosition, EndPosition = startPosition + nestingQty * processQty - 1, Printflag = 0 };
 
-        private static async Task NestingDay()
+        private Task Masters(params object[] rows) => _app.Send(HttpMethod.Post, "/api/NestingMaster/PostNestingMaster", rows);
+
+        /// <summary>
+        /// Load day LD12: nesting N1 prints P-2 (batch), P-1 (individual) and the ignored P-3;
+        /// nesting N2 prints P-4. 5 frames of 6 x P-1 consolidate to 30 of P-1.
+        /// </summary>
+        private async Task NestingDay()
         {
-            await Clear("tcpn_rmlcsheet_nestingindent", "tcpn_rmlcsheet_nestingindent_ignore_item", "nestingmasters", "customermasters", "consolidatedprocesslists");
-            await AppFactory.Sql("INSERT INTO customermasters (customercode, customername, shortform) VALUES ('C1', 'Acme Rail', 'ACR')");
-            await Consolidated("LD12", "P-1", "Plate one", 30, "Laser", "Bend");
+            await Clear("tcpn_rmlcsheet_nestingindent", "tcpn_rmlcsheet_nestingindent_ignore_item", "nestingmasters", "customermasters");
+            await Consolidate("LD12", false, 5, ("P-1", 6, "Laser", "Bend"));
+            await Customer("C1", "Acme Rail", "ACR");
             await Indent("LD12", "N1", "P-2", 1, "C1");
             await Indent("LD12", "N1", "P-1", 2, "C1");
             await Indent("LD12", "N1", "P-3", 3, "C1");
             await Indent("LD12", "N2", "P-4", 4, "C1");
             await AppFactory.Sql("INSERT INTO tcpn_rmlcsheet_nestingindent_ignore_item (ignore_item_code, loadingdday, nestnum) VALUES ('P-3', 'LD12', 'N1')");
-            await Master("LD12", "N1", "P-1", "I", 10, 3, 2, 5);
-            await Master("LD12", "N1", "P-2", "B", 20, 4, 3, 1);
-            await Master("LD12", "N1", "P-3", "I", 5, 1, 1, 1);
-            await Master("LD12", "N2", "P-4", "I", 4, 2, 1, 3);
+            await Masters(Nesting("LD12", "N1", "P-1", "I", 10, 3, 2, 5), Nesting("LD12", "N1", "P-2", "B", 20, 4, 3, 1),
+                Nesting("LD12", "N1", "P-3", "I", 5, 1, 1, 1), Nesting("LD12", "N2", "P-4", "I", 4, 2, 1, 3));
         }
 
         [Fact]
@@ -80,15 +103,14 @@ namespace Industries_WebApi.Tests
         [Fact]
         public async Task ItemListsGiveTheFinalQtyAndLeaveIndentedItemsOutForUpdate()
         {
-            await Clear("tcpn_rmlcsheet_sap_details", "tcpn_rmlcsheet_nestingindent", "consolidatedprocesslists");
+            await Clear("tcpn_rmlcsheet_sap_details", "tcpn_rmlcsheet_nestingindent");
+            // 3 frames of 10 x P-1 and 4 x P-2; P-3 is not consolidated.
+            await Consolidate("LD12", false, 3, ("P-1", 10, null, null), ("P-2", 4, null, null));
             foreach (var item in new[] { "P-2", "P-1", "P-3" })
             {
                 await SapDetail("tcpn_rmlcsheet_sap_details", "LD12", "10MM", "RM-A", item);
             }
             await SapDetail("tcpn_rmlcsheet_sap_details", "LD12", "10MM", "RM-B", "P-9");
-            await Consolidated("LD12", "P-1", "Plate one", 30, null, null);
-            await Consolidated("LD12", "P-2", "Plate two", 12, null, null);
-            await Consolidated("LD11", "P-3", "Other day", 99, null, null);
             await Indent("LD12", "N1", "P-2", 1, null);
 
             var forInsert = await _app.Get("/api/miscellaneous/GetAllNestingItemCodes?Paramday=LD12&RMSize=10MM&RMCode=RM-A");
@@ -102,12 +124,12 @@ namespace Industries_WebApi.Tests
         [Fact]
         public async Task DummyListsReadTheDummyDetailsAndTheRealIndent()
         {
-            await Clear("tcpn_rmlcsheet_sap_details_dummy", "tcpn_rmlcsheet_nestingindent", "consolidatedprocesslists");
+            await Clear("tcpn_rmlcsheet_sap_details_dummy", "tcpn_rmlcsheet_nestingindent");
+            await Consolidate("DLD1", true, 7, ("D-2", 1, null, null));
             await SapDetail("tcpn_rmlcsheet_sap_details_dummy", "DLD1", "12MM", "RM-D", "D-1");
             await SapDetail("tcpn_rmlcsheet_sap_details_dummy", "DLD1", "12MM", "RM-D", "D-2");
             await SapDetail("tcpn_rmlcsheet_sap_details_dummy", "DLD1", "12MM", "RM-E", "D-3");
             await SapDetail("tcpn_rmlcsheet_sap_details_dummy", "DLD2", "4MM", "RM-F", "D-4");
-            await Consolidated("DLD1", "D-2", "Dummy two", 7, null, null);
             await Indent("DLD1", "N1", "D-1", 1, null);
 
             Assert.Equal(new[] { "12MM" }, Strings(await _app.Get("/GetDummyNestingRMSizeList?Paramday=DLD1")));
@@ -177,7 +199,7 @@ namespace Industries_WebApi.Tests
         {
             await Clear("tcpn_rmlcsheet_nestingindent", "tcpn_rmlcsheet_nestingindent_ignore_item", "nestingmasters");
             await Indent("LD20", "N9", "Q-1", 1, null);
-            await Master("LD20", "N9", "Q-1", batchOrIndividual, 7, nestingQty, processQty, start);
+            await Masters(Nesting("LD20", "N9", "Q-1", batchOrIndividual, 7, nestingQty, processQty, start));
 
             var labels = await _app.Send(HttpMethod.Post, "/api/getNestingPrintDetails?LoadDay=LD20&NestingNum=N9", null);
 
@@ -200,16 +222,16 @@ namespace Industries_WebApi.Tests
         [Fact]
         public async Task OtherThanLaserListsLoadedItemsWithoutIndent()
         {
-            await Clear("tcpn_rmlcsheet_sap_details_loading", "tcpn_rmlcsheet_nestingindent", "consolidatedprocesslists", "customermasters", "individualbatches");
+            await Clear("tcpn_rmlcsheet_sap_details_loading", "tcpn_rmlcsheet_nestingindent", "customermasters", "individualbatches");
+            await Consolidate("LD30", false, 2, ("A-1", 3, "Weld", "Paint"), ("A-2", 1, "Saw", null));
             await AppFactory.Sql("INSERT INTO tcpn_rmlcsheet_sap_details_loading (itemcode, loadingdday, customercode, location, brandname) VALUES"
                 + " ('A-1', 'LD30', 'C2', 'Bay 3', 'Brandx'), ('A-2', 'LD30', 'C2', 'Bay 4', 'Brandy'), ('A-3', 'LD31', 'C2', 'Bay 5', 'Brandz')");
-            await AppFactory.Sql("INSERT INTO customermasters (customercode, customername, shortform) VALUES ('C2', 'Bolt Works', 'BW')");
-            await AppFactory.Sql("INSERT INTO individualbatches (partnumber, iorb) VALUES ('A-1', 'B')");
-            await Consolidated("LD30", "A-1", "Frame", 6, "Weld", "Paint");
+            await Customer("C2", "Bolt Works", "BW");
+            await _app.Send(HttpMethod.Post, "/api/IndividualBatch", new[] { new { Partnumber = "A-1", IorB = "B" } });
             await Indent("LD30", "N1", "A-2", 1, null);
 
             var stages = (await _app.Get("/api/Stages?Loadday=LD30")).Single();
-            Assert.Equal(("LD30", "A-1", "Frame", 6, "B", "Bolt Works", "Weld", "Paint"),
+            Assert.Equal(("LD30", "A-1", "Part A-1", 6, "B", "Bolt Works", "Weld", "Paint"),
                 ((string)stages["loadDay"], (string)stages["itemcode"], (string)stages["itemdescription"], (int)stages["qty"], (string)stages["batchOrIndividual"], (string)stages["customername"], (string)stages["process1"], (string)stages["process2"]));
             var other = (await _app.Get("/api/Miscellaneous/SelectOtherthanLaserList?Loadday=LD30")).Single();
             Assert.Equal(("LD30", "BW", "Bay 3", "Brandx"), ((string)other["planningLoadDay"], (string)other["shortForm"], (string)other["location"], (string)other["brandName"]));
@@ -238,7 +260,7 @@ namespace Industries_WebApi.Tests
         {
             await Clear("tcpn_rmlcsheet_nestingindent", "nestingmasters");
             await Indent("LD21", "N1", "Q-2", 1, null);
-            await Master("LD21", "N1", "Q-2", null, 2, 1, 1, 1);
+            await Masters(Nesting("LD21", "N1", "Q-2", null, 2, 1, 1, 1));
 
             var response = await _app.CreateClient().PostAsync("/api/getNestingPrintDetails?LoadDay=LD21&NestingNum=N1", null);
 
@@ -262,10 +284,10 @@ namespace Industries_WebApi.Tests
         [Fact]
         public async Task MissingItemCodesOfTheAssemblyAndComponentMasters()
         {
-            await Clear("itemcodedetails", "rcv_assembly", "rcv_component");
-            await AppFactory.Sql("INSERT INTO itemcodedetails (sno, s_no) VALUES ('IT-1', 'IT-1'), ('IT-2', 'IT-2'), ('IT-3', 'IT-3')");
-            await AppFactory.Sql("INSERT INTO rcv_assembly (iaccno) VALUES ('IT-1'), ('IT-1')");
-            await AppFactory.Sql("INSERT INTO rcv_component (icmpeqptno) VALUES ('IT-2'), ('IT-3')");
+            await Clear("titemcodedetails", "rcv_assembly_item_acc_dtls", "rcv_component_mst_eqpt_dtls");
+            await AppFactory.Sql("INSERT INTO titemcodedetails (sno, s_no) VALUES ('IT-1', 'S1'), ('IT-2', 'S2'), ('IT-3', 'S3')");
+            await AppFactory.Sql("INSERT INTO rcv_assembly_item_acc_dtls (iaccno) VALUES ('S1'), ('S1')");
+            await AppFactory.Sql("INSERT INTO rcv_component_mst_eqpt_dtls (icmpeqptno) VALUES ('S2'), ('S3')");
 
             var counts = (await _app.Get("/api/miscellaneous/GetMissingItemcodeinAssemblyMaster")).Single();
             Assert.Equal((2, 1), ((int)counts["missingItemcodeinAssemblyMaster"], (int)counts["missingItemcodeinComponentMaster"]));
