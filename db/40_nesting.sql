@@ -13,7 +13,7 @@ $$;
 -- Load days of the SAP RM loading sheet.
 CREATE OR REPLACE FUNCTION dbo.spSelectNestingLoadday()
 RETURNS TABLE (PlanningLoadDay varchar) LANGUAGE sql STABLE AS $$
-    SELECT DISTINCT s.loadingdday::varchar FROM tcpn_rmlcsheet_sap_details s ORDER BY 1
+    SELECT DISTINCT s.loadingdday FROM tcpn_rmlcsheet_sap_details s ORDER BY 1
 $$;
 
 -- RM sizes (receipt item codes) of a loading date.
@@ -177,7 +177,7 @@ RETURNS TABLE (LoadDay varchar, PlanningLoadDay varchar, Itemcode varchar, Itemd
     Process7 varchar, Process8 varchar, Process9 varchar, Process10 varchar, Process11 varchar, Process12 varchar,
     Process13 varchar, Process14 varchar, Process15 varchar)
 LANGUAGE sql STABLE AS $$
-    SELECT DISTINCT a.loadingdday::varchar, a.loadingdday::varchar, a.itemcode, p.description, dbo.fnNestingFinalQty($1, a.itemcode),
+    SELECT DISTINCT a.loadingdday, a.loadingdday, a.itemcode, p.description, dbo.fnNestingFinalQty($1, a.itemcode),
         b.iorb, c.customername, c.shortform, a.location, a.brandname,
         p.process1, p.process2, p.process3, p.process4, p.process5, p.process6, p.process7, p.process8,
         p.process9, p.process10, p.process11, p.process12, p.process13, p.process14, p.process15

@@ -16,8 +16,7 @@ namespace Industries_WebApi.Controllers
 
         /// <summary>
         /// Returns item codes and final quantities for one load day, raw material size and raw
-        /// material code. It carries no route attribute, so any routing for it must come from
-        /// outside this method.
+        /// material code.
         /// </summary>
         [Route("api/[Controller]/[action]")]
         public async Task<ActionResult<IEnumerable<NestingItemCodeList>>> GetDummyNestingItemCodeListForUpdate(string Paramday, string RMSize, string RMCode)
