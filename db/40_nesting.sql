@@ -168,7 +168,7 @@ $$;
 
 -- The items loaded on a day that have no nesting indent for it (made other than by laser), with
 -- the loading sheet's customer, location and brand, the item's batch-or-individual choice and its
--- final quantity, description and process steps from the consolidation. LoadDay and
+-- final quantity, description and process steps from the consolidation's component list. LoadDay and
 -- PlanningLoadDay both carry the day, for the two readers of this list.
 CREATE OR REPLACE FUNCTION dbo.spSelectOtherthanLaserList(loadday varchar)
 RETURNS TABLE (LoadDay varchar, PlanningLoadDay varchar, Itemcode varchar, Itemdescription varchar, Qty integer,
