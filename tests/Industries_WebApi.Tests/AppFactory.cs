@@ -16,18 +16,20 @@ using Xunit;
 namespace Industries_WebApi.Tests
 {
     /// <summary>
-    /// The program as it starts, over the SQL Server stand-in's database (started and loaded once),
+    /// The program as it starts, over a database of its own on the SQL Server stand-in (started and
+    /// loaded once; the tests empty the tables they use, so the program's own database is left alone),
     /// with FileServerPath pointed at a fresh folder.
     /// </summary>
     public class AppFactory : WebApplicationFactory<Program>
     {
         public static readonly string Root = FindRoot();
         public static readonly string ConnectionString = Environment.GetEnvironmentVariable("ConnectionStrings__IndustriesDBConnection")
-            ?? (string)JObject.Parse(File.ReadAllText(Path.Combine(Root, "src/appsettings.json")))["ConnectionStrings"]["IndustriesDBConnection"];
+            ?? ((string)JObject.Parse(File.ReadAllText(Path.Combine(Root, "src/appsettings.json")))["ConnectionStrings"]["IndustriesDBConnection"]).Replace("Database=IndustriesDB", "Database=IndustriesDBTests");
         public readonly string Files = Directory.CreateTempSubdirectory("files").FullName + "/";
 
         static AppFactory()
         {
+            Environment.SetEnvironmentVariable("ConnectionStrings__IndustriesDBConnection", ConnectionString);
             var start = Process.Start(new ProcessStartInfo("bash", Path.Combine(Root, "stubs/SqlServer/start")));
             start.WaitForExit();
             if (start.ExitCode != 0)
