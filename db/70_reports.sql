@@ -10,12 +10,11 @@ RETURNS TABLE (customername varchar) LANGUAGE sql STABLE AS $$
     SELECT DISTINCT cust_name FROM customer ORDER BY cust_name
 $$;
 
--- Item codes of a customer, as MiscellaneousController's MatchItemcodeListForCust reads them.
+-- Item codes of a customer. Unlike the list for new orders (spSelectMatchItemcodeListForCustomer),
+-- items that already have an assembly order stay: they are the ones being made and scanned.
 CREATE OR REPLACE FUNCTION dbo.spSelectMatchItemcodeListForCustomerForReports(customername varchar)
 RETURNS TABLE (itemcode varchar) LANGUAGE sql STABLE AS $$
-    SELECT DISTINCT r.itemcode FROM repeatassmbattfacility r
-    WHERE r.itemcode NOT IN (SELECT a.itemcode FROM assemblyorder a) AND r.custname = $1
-    ORDER BY r.itemcode
+    SELECT DISTINCT r.itemcode FROM repeatassmbattfacility r WHERE r.custname = $1 ORDER BY r.itemcode
 $$;
 
 -- Scan records: load days of an item, processes of an item and load day, nesting numbers of a

@@ -26,7 +26,7 @@ namespace Industries_WebApi.Tests
 
         /// <summary>
         /// Customers ACME (twice) and BETA; ACME's repeat items R9A and R9B, of which R9B already has
-        /// an assembly order; BETA's R9C.
+        /// an assembly order (it is still reported on); BETA's R9C.
         /// </summary>
         private static async Task Customers(string scanTable)
         {
@@ -41,7 +41,7 @@ namespace Industries_WebApi.Tests
         {
             Assert.Equal(new[] { "ACME", "BETA" }, Strings(await _app.Get(Url + "CustomerList")));
             var items = Strings(await _app.Get(Url + "MatchItemcodeListForCust/ACME"));
-            Assert.Equal(new[] { "R9A" }, items);
+            Assert.Equal(new[] { "R9A", "R9B" }, items);
             return items[0];
         }
 
