@@ -163,51 +163,50 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 -- The component-derived tables of a load day from an exploded set: component list, raw-material
--- report and the two store tables (the PO and the dummy consolidation share them).
-CREATE OR REPLACE FUNCTION dbo.fnFillConsolidatedComponents(p_loadday varchar, p_rows jsonb)
+-- report and the two store tables. The PO, dummy and MRP consolidations share the rule; p_prefix
+-- names their tables ('consolidated' or 'mrpconsolidated').
+CREATE OR REPLACE FUNCTION dbo.fnFillConsolidatedComponents(p_prefix text, p_loadday varchar, p_rows jsonb)
 RETURNS void LANGUAGE plpgsql AS $$
 BEGIN
-    INSERT INTO dbo.consolidatedcomponentlists (itemcode, description, rmcode, rmdescription, lc1, lc2,
+    EXECUTE format('INSERT INTO dbo.%I (itemcode, description, rmcode, rmdescription, lc1, lc2,
         size1, size2, size3, finalqty, process1, process2, process3, process4, process5, process6,
         process7, process8, process9, process10, process11, process12, process13, process14, process15,
         remarks, loadday)
     SELECT c.itemcode, c.description, c.rmcode, c.rmdescription, c.lc1, c.lc2, c.size1, c.size2, c.size3,
            c.finalqty, c.process1, c.process2, c.process3, c.process4, c.process5, c.process6, c.process7,
            c.process8, c.process9, c.process10, c.process11, c.process12, c.process13, c.process14,
-           c.process15, c.remarks, p_loadday
-    FROM dbo.fnConsolidatedComponents(p_rows) c;
+           c.process15, c.remarks, $1
+    FROM dbo.fnConsolidatedComponents($2) c', p_prefix || 'componentlists') USING p_loadday, p_rows;
 
-    INSERT INTO dbo.consolidatedrmreports (rmcode, rmdescription, size1, size2, size3, tables, scrappercent,
+    EXECUTE format('INSERT INTO dbo.%I (rmcode, rmdescription, size1, size2, size3, tables, scrappercent,
         qty, suom, table1ortable2, addpercent, total, totalwithqty, rms2, rms3, inmetres,
         numberofsheetsorlengthrequired, loadday, itemcode)
     SELECT r.rmcode, r.rmdescription, r.size1, r.size2, r.size3, r.tables, r.scrappercent, r.qty, r.suom,
            r.table1ortable2, r.addpercent, r.total, r.totalwithqty, r.rms2, r.rms3, r.inmetres,
-           r.numberofsheetsorlengthrequired, p_loadday, r.itemcode
-    FROM dbo.fnConsolidatedRm((SELECT jsonb_agg(c) FROM dbo.consolidatedcomponentlists c
-                               WHERE c.loadday = p_loadday)) r;
+           r.numberofsheetsorlengthrequired, $1, r.itemcode
+    FROM dbo.fnConsolidatedRm((SELECT jsonb_agg(c ORDER BY c.componentlistidentity) FROM dbo.%I c
+                               WHERE c.loadday = $1)) r', p_prefix || 'rmreports', p_prefix || 'componentlists')
+    USING p_loadday;
 
-    PERFORM dbo.fnFillConsolidatedStore(p_loadday);
+    PERFORM dbo.fnFillConsolidatedStore(p_prefix, p_loadday);
 END $$;
 
 -- The store tables of a load day, (re)built from its raw-material report rows.
-CREATE OR REPLACE FUNCTION dbo.fnFillConsolidatedStore(p_loadday varchar)
+CREATE OR REPLACE FUNCTION dbo.fnFillConsolidatedStore(p_prefix text, p_loadday varchar)
 RETURNS void LANGUAGE plpgsql AS $$
 BEGIN
-    DELETE FROM dbo.consolidatedstorereporttable1s WHERE loadday = p_loadday;
-    DELETE FROM dbo.consolidatedstorereporttable2s WHERE loadday = p_loadday;
-    INSERT INTO dbo.consolidatedstorereporttable1s (rmcode, rmdescription, size1, size2, size3, tables,
+    EXECUTE format('DELETE FROM dbo.%I WHERE loadday = $1', p_prefix || 'storereporttable1s') USING p_loadday;
+    EXECUTE format('DELETE FROM dbo.%I WHERE loadday = $1', p_prefix || 'storereporttable2s') USING p_loadday;
+    EXECUTE format('INSERT INTO dbo.%I (rmcode, rmdescription, size1, size2, size3, tables,
         numberofsheetsrequiredinnumbers, loadday)
-    SELECT s.rmcode, s.rmdescription, s.size1, s.size2, s.size3, s.tables, s.numberofsheetsrequiredinnumbers,
-           p_loadday
-    FROM dbo.fnConsolidatedStore((SELECT jsonb_agg(r) FROM dbo.consolidatedrmreports r
-                                  WHERE r.loadday = p_loadday)) s
-    WHERE s.tables = 1;
-    INSERT INTO dbo.consolidatedstorereporttable2s (rmcode, rmdescription, size1, size2, size3, tables,
+    SELECT s.rmcode, s.rmdescription, s.size1, s.size2, s.size3, s.tables, s.numberofsheetsrequiredinnumbers, $1
+    FROM dbo.fnConsolidatedStore((SELECT jsonb_agg(r) FROM dbo.%I r WHERE r.loadday = $1)) s
+    WHERE s.tables = 1', p_prefix || 'storereporttable1s', p_prefix || 'rmreports') USING p_loadday;
+    EXECUTE format('INSERT INTO dbo.%I (rmcode, rmdescription, size1, size2, size3, tables,
         lengthrequiredinmetre, loadday)
-    SELECT s.rmcode, s.rmdescription, s.size1, s.size2, s.size3, s.tables, s.lengthrequiredinmetre, p_loadday
-    FROM dbo.fnConsolidatedStore((SELECT jsonb_agg(r) FROM dbo.consolidatedrmreports r
-                                  WHERE r.loadday = p_loadday)) s
-    WHERE s.tables = 2;
+    SELECT s.rmcode, s.rmdescription, s.size1, s.size2, s.size3, s.tables, s.lengthrequiredinmetre, $1
+    FROM dbo.fnConsolidatedStore((SELECT jsonb_agg(r) FROM dbo.%I r WHERE r.loadday = $1)) s
+    WHERE s.tables = 2', p_prefix || 'storereporttable2s', p_prefix || 'rmreports') USING p_loadday;
 END $$;
 
 -- Load-day lists. A line's load day is its PlanningLoadDay; 'APPROVED' and 'COMPLETED' are the
@@ -324,7 +323,7 @@ BEGIN
     SELECT s.itemcode, s.description, s.lc1, s.lc2, s.qty, s.finalqty, p_loadday
     FROM dbo.fnConsolidatedSummary(v_rows) s;
 
-    PERFORM dbo.fnFillConsolidatedComponents(p_loadday, v_rows);
+    PERFORM dbo.fnFillConsolidatedComponents('consolidated', p_loadday, v_rows);
 
     INSERT INTO dbo.consolidatedprocesslists (itemcode, description, lc1, lc2, finalqty, process1, process2,
         process3, process4, process5, process6, process7, process8, process9, process10, process11, process12,
@@ -368,7 +367,7 @@ DECLARE
 BEGIN
     DELETE FROM dbo.consolidatedcomponentlists c WHERE c.loadday = p_loadday;
     DELETE FROM dbo.consolidatedrmreports c WHERE c.loadday = p_loadday;
-    PERFORM dbo.fnFillConsolidatedComponents(p_loadday,
+    PERFORM dbo.fnFillConsolidatedComponents('consolidated', p_loadday,
         (SELECT jsonb_agg(e)
          FROM dbo.fnExplodeAssembly((SELECT jsonb_agg(jsonb_build_object('itemcode', d.itemcodeforloading,
                                                          'qty', d.deliveryqty, 'ref', d.loaddaywithitemcode))
@@ -538,7 +537,7 @@ BEGIN
                r.numberofsheetsorlengthrequired, p_loadday, r.itemcode
         FROM dbo.fnConsolidatedRm((SELECT jsonb_agg(c) FROM dbo.consolidatedcomponentlists c
                                    WHERE c.loadday = p_loadday AND c.itemcode = p_itemcode)) r;
-        PERFORM dbo.fnFillConsolidatedStore(p_loadday);
+        PERFORM dbo.fnFillConsolidatedStore('consolidated', p_loadday);
     END IF;
     RETURN QUERY SELECT ('RM code of ' || p_itemcode || ' changed from ' || p_old || ' to ' || p_new
                          || ' in load day ' || p_loadday)::varchar

@@ -120,39 +120,7 @@ BEGIN
     SELECT s.itemcode, s.description, s.lc1, s.lc2, s.qty, s.finalqty, p_loadday
     FROM dbo.fnConsolidatedSummary(v_rows) s;
 
-    INSERT INTO dbo.mrpconsolidatedcomponentlists (itemcode, description, rmcode, rmdescription, lc1, lc2,
-        size1, size2, size3, finalqty, process1, process2, process3, process4, process5, process6,
-        process7, process8, process9, process10, process11, process12, process13, process14, process15,
-        remarks, loadday)
-    SELECT c.itemcode, c.description, c.rmcode, c.rmdescription, c.lc1, c.lc2, c.size1, c.size2, c.size3,
-           c.finalqty, c.process1, c.process2, c.process3, c.process4, c.process5, c.process6, c.process7,
-           c.process8, c.process9, c.process10, c.process11, c.process12, c.process13, c.process14,
-           c.process15, c.remarks, p_loadday
-    FROM dbo.fnConsolidatedComponents(v_rows) c;
-
-    INSERT INTO dbo.mrpconsolidatedrmreports (rmcode, rmdescription, size1, size2, size3, tables, scrappercent,
-        qty, suom, table1ortable2, addpercent, total, totalwithqty, rms2, rms3, inmetres,
-        numberofsheetsorlengthrequired, loadday, itemcode)
-    SELECT r.rmcode, r.rmdescription, r.size1, r.size2, r.size3, r.tables, r.scrappercent, r.qty, r.suom,
-           r.table1ortable2, r.addpercent, r.total, r.totalwithqty, r.rms2, r.rms3, r.inmetres,
-           r.numberofsheetsorlengthrequired, p_loadday, r.itemcode
-    FROM dbo.fnConsolidatedRm((SELECT jsonb_agg(c ORDER BY c.componentlistidentity)
-                               FROM dbo.mrpconsolidatedcomponentlists c WHERE c.loadday = p_loadday)) r;
-
-    INSERT INTO dbo.mrpconsolidatedstorereporttable1s (rmcode, rmdescription, size1, size2, size3, tables,
-        numberofsheetsrequiredinnumbers, loadday)
-    SELECT s.rmcode, s.rmdescription, s.size1, s.size2, s.size3, s.tables, s.numberofsheetsrequiredinnumbers,
-           p_loadday
-    FROM dbo.fnConsolidatedStore((SELECT jsonb_agg(r) FROM dbo.mrpconsolidatedrmreports r
-                                  WHERE r.loadday = p_loadday)) s
-    WHERE s.tables = 1;
-
-    INSERT INTO dbo.mrpconsolidatedstorereporttable2s (rmcode, rmdescription, size1, size2, size3, tables,
-        lengthrequiredinmetre, loadday)
-    SELECT s.rmcode, s.rmdescription, s.size1, s.size2, s.size3, s.tables, s.lengthrequiredinmetre, p_loadday
-    FROM dbo.fnConsolidatedStore((SELECT jsonb_agg(r) FROM dbo.mrpconsolidatedrmreports r
-                                  WHERE r.loadday = p_loadday)) s
-    WHERE s.tables = 2;
+    PERFORM dbo.fnFillConsolidatedComponents('mrpconsolidated', p_loadday, v_rows);
 
     INSERT INTO dbo.mrpconsolidatedprocesslists (itemcode, description, lc1, lc2, finalqty, process1, process2,
         process3, process4, process5, process6, process7, process8, process9, process10, process11, process12,
