@@ -132,7 +132,6 @@ namespace Industries_WebApi.Controllers
                         var pdfDoc = new iText.Kernel.Pdf.PdfDocument(new iText.Kernel.Pdf.PdfReader(files[0]), writer);
                         var merger = new iText.Kernel.Utils.PdfMerger(pdfDoc);
                         int fileLenth = files.Length;
-                        int page = pdfDoc.GetNumberOfPages();
                         for (int i = 1; i < fileLenth; i++)
                         {
                             string file = files[i];
@@ -140,7 +139,6 @@ namespace Industries_WebApi.Controllers
                             // The arguments are a page range of the source document, not an
                             // insertion position: every page of each file is appended.
                             merger.Merge(toBeMergeDocument, 1, toBeMergeDocument.GetNumberOfPages());
-                            page += toBeMergeDocument.GetNumberOfPages();
                             toBeMergeDocument.Close();
                         }
                         // The merged file is only complete once the document is closed, so the
