@@ -133,6 +133,25 @@ namespace Industries_WebApi.Tests
             Assert.Equal(0, await Count($"SELECT count(*) FROM {master}histories"));
         }
 
+        // The primary key refuses a repeated or a missing key, and the list keeps its one row.
+        [Theory]
+        [InlineData("ComponentMaster", "componentmasters", "ItemCode")]
+        [InlineData("CTQMaster", "ctqmasters", "ItemcodeWithProcess")]
+        [InlineData("CustomerMaster", "customermasters", "NewCustomerCode")]
+        [InlineData("DummyMaster", "dummymasters", "LoaddaywithItemcode")]
+        [InlineData("IndividualBatch", "individualbatches", "Partnumber")]
+        [InlineData("ItemMaster", "itemmasters", "Itemcode")]
+        [InlineData("ItemMasterRM", "itemmasterrms", "Itemcode")]
+        public async Task PostOfARepeatedOrMissingKeyIsRefused(string api, string master, string key)
+        {
+            await AppFactory.Sql("TRUNCATE " + master);
+            string url = "/api/" + api;
+            await _app.Send(HttpMethod.Post, url, new[] { Row(key, "K-1") });
+            Assert.Equal(HttpStatusCode.InternalServerError, await Status(HttpMethod.Post, url, new[] { Row(key, "K-1") }));
+            Assert.Equal(HttpStatusCode.InternalServerError, await Status(HttpMethod.Post, url, new[] { Row(key, null) }));
+            Assert.Equal(new[] { "K-1" }, Values(await _app.Get(url), key));
+        }
+
         [Fact]
         public async Task AssemblyMasterLinesGetAnIdentityAndAreUpdatedByIt()
         {

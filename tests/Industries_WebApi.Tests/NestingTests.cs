@@ -50,7 +50,7 @@ namespace Industries_WebApi.Tests
         }
 
         private Task Customer(string code, string name, string shortForm) =>
-            _app.Send(HttpMethod.Post, "/api/CustomerMaster", new[] { new { CustomerCode = code, CustomerName = name, ShortForm = shortForm } });
+            _app.Send(HttpMethod.Post, "/api/CustomerMaster", new[] { new { NewCustomerCode = code, CustomerCode = code, CustomerName = name, ShortForm = shortForm } });
 
         private static async Task SapDetail(string table, string loadingDate, string rmSize, string rmCode, string itemcode)
         {
