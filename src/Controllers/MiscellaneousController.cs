@@ -233,7 +233,7 @@ namespace Industries_WebApi.Controllers
         {
             // The left join with b.ItemCode IS NULL keeps only loading rows whose item has no
             // nesting indent for the same day.
-            string _Loadday = "Select Distinct b.ItemCode as itemcode From tCPN_RMLCSHEET_SAP_DETAILS_LOADING (Nolock) as a Left outer join tCPN_RMLCSHEET_NestingIndent (Nolock) as b On a.ItemCode = b.ItemCode and a.LoadingDDay = b.LoadingDDay Where a.LoadingDDay = {0} And b.ItemCode is null";
+            string _Loadday = "Select Distinct a.ItemCode as itemcode From tCPN_RMLCSHEET_SAP_DETAILS_LOADING (Nolock) as a Left outer join tCPN_RMLCSHEET_NestingIndent (Nolock) as b On a.ItemCode = b.ItemCode and a.LoadingDDay = b.LoadingDDay Where a.LoadingDDay = {0} And b.ItemCode is null";
             var result = await _context.OtherthanLaserList.FromSqlRaw(_Loadday, Loadday).ToListAsync();
             return result;
         }
@@ -399,7 +399,7 @@ namespace Industries_WebApi.Controllers
             // indent row or SQL Server raises an error. A NULL side is ignored by MIN, and when
             // both are NULL ISNULL gives '0'.
             string _Loadday = "Select ISNULL(MIN(ReadFrom),'0') as ReadFrom from ( " +
-                                                "Select cast(((select cast(ApprovedPercentage as numeric(18,5)) from tCPN_RMLCSHEET_NestingIndent Where LoadingDday = {0} And ItemCode = {1} And Process = {2})/100)*(Select cast(ActualPqty as numeric(18,5)) from tCPN_RMLCSHEET_NestingIndent Where LoadingDday = {0} And ItemCode = {1} And Process = {2}))as numeric(18,5)) as ReadFrom " +
+                                                "Select cast(((select cast(ApprovedPercentage as numeric(18,5)) from tCPN_RMLCSHEET_NestingIndent Where LoadingDday = {0} And ItemCode = {1} And Process = {2})/100)*(Select cast(ActualPqty as numeric(18,5)) from tCPN_RMLCSHEET_NestingIndent Where LoadingDday = {0} And ItemCode = {1} And Process = {2})as numeric(18,5)) as ReadFrom " +
                                                 "Union( " +
                                                 "Select cast(Sum(ReadFrom)as numeric(18,5))as ReadFrom From tbl_AssemblyProductionDetails Where LoadingDay = {0} And Itemcode = {1} And Process = {2} And FinalKit = 'FinalKit') " +
                                                 ")Result ";

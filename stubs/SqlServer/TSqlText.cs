@@ -8,14 +8,15 @@
 //                                       is truncated first, as SQL Server does
 //   ISNULL(a, b)                        COALESCE(a, b)
 //   COUNT(x)                            an int, as SQL Server's COUNT gives (PostgreSQL's is bigint)
-//   STUFF(s, i, n, r)                   overlay(s placing r from i for n)
+//   STUFF(s, i, n, r)                   overlay(s placing r from i for n); NULL when i lies outside s
+//                                       or n is negative, as SQL Server gives
 //   a + 'text', 'text' + a              a || 'text' (a string literal makes + a concatenation)
 //   SELECT TOP n …                      SELECT … LIMIT n
 //   (SELECT x FROM … FOR XML PATH(''))  the rows' values (XML-escaped) joined into one string
 //   batches: DECLARE @v type = e, SELECT @v = e FROM …, SET @v = e, IF c … ELSE …, and several
 //   SELECTs without ';' become one PostgreSQL statement per result set: a variable is replaced by
-//   a scalar expression of its value (an assignment keeps the value when no row matches), and an
-//   IF's result sets are each arm's rows guarded by the condition.
+//   a scalar expression of its value (an assignment takes the last row's value, and keeps the value
+//   when no row matches), and an IF's result sets are each arm's rows guarded by the condition.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -271,7 +272,8 @@ namespace Microsoft.Data.SqlClient
                     if (at < 0) break;
                     return Cast(Rewrite(group.Kids.GetRange(0, at), vars), Raw(group.Kids.Skip(at + 1)));
                 case "STUFF" when args.Count == 4:
-                    return "overlay(" + Rewrite(args[0], vars) + " placing " + Rewrite(args[3], vars) + " from " + Rewrite(args[1], vars) + " for " + Rewrite(args[2], vars) + ")";
+                    string text = Rewrite(args[0], vars), start = Rewrite(args[1], vars), length = Rewrite(args[2], vars);
+                    return "CASE WHEN " + start + " BETWEEN 1 AND length(" + text + ") AND " + length + " >= 0 THEN overlay(" + text + " placing " + Rewrite(args[3], vars) + " from " + start + " for " + length + ") END";
                 case "ISNULL":
                     return "COALESCE(" + Rewrite(group.Kids, vars) + ")";
             }
@@ -438,9 +440,9 @@ namespace Microsoft.Data.SqlClient
                     var v = assignment[name].Text;
                     vars.Values.TryGetValue(v, out var old);
                     string expression = Cast(Rewrite(assignment.GetRange(equals + 1, assignment.Count - equals - 1), vars), old.Type);
-                    // The value of a row the query gives (the last one, in no set order), or the
-                    // variable's own value when it gives none.
-                    assigned[v] = (old.Type, "SELECT _set.v FROM ((SELECT " + expression + " AS v, 1 AS o " + source + ") UNION ALL (SELECT " + (old.Value ?? "NULL") + ", 0)) _set ORDER BY _set.o DESC LIMIT 1");
+                    // The value of the last row the query gives, as SQL Server assigns each row in
+                    // turn, or the variable's own value when it gives none.
+                    assigned[v] = (old.Type, "SELECT _set.v FROM (SELECT _rows.v, row_number() OVER () AS o FROM (SELECT " + expression + " AS v " + source + ") _rows UNION ALL SELECT " + (old.Value ?? "NULL") + ", 0) _set ORDER BY _set.o DESC LIMIT 1");
                 }
                 foreach (var a in assigned) vars.Values[a.Key] = a.Value;
             }

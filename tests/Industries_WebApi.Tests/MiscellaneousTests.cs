@@ -75,10 +75,8 @@ namespace Industries_WebApi.Tests
             Assert.Equal(new[] { "N1", "N2" }, (await Strings("NestingNumberList/D1")).OrderBy(s => s));
             // I3 is on the day's ignore list.
             Assert.Equal(new[] { "I1", "I4" }, (await _app.Get(Url + "NestingItemcodeList/D1")).Select(r => (string)V(r, "Itemcode")));
-            // The query projects the indent side of the anti-join, so the loading items without an
-            // indent come back as one distinct NULL item code.
-            var other = await _app.Get(Url + "OtherthanLaserList/D1");
-            Assert.Null((string)V(Assert.Single(other), "Itemcode"));
+            // The loading items without an indent on that day.
+            Assert.Equal(new[] { "L7", "L8" }, Sorted(await _app.Get(Url + "OtherthanLaserList/D1"), "Itemcode"));
             Assert.Empty(await _app.Get(Url + "OtherthanLaserList/D2"));
         }
 
@@ -134,12 +132,12 @@ namespace Industries_WebApi.Tests
         }
 
         [Theory]
-        [InlineData("IT1", "7")]
+        [InlineData("IT1", "1305")] // several rows: the variable keeps the last one's ReadFrom
         [InlineData("IT9", "0")] // no production row: the declared variable keeps 0
         public async Task ScannedRecordsCount_IsTheProductionReadFromOrZero(string itemcode, string expected)
         {
             await AppFactory.Sql("TRUNCATE tbl_assemblyproductiondetails");
-            await AppFactory.Sql("INSERT INTO tbl_assemblyproductiondetails (loadingday, itemcode, process, readfrom) VALUES ('D1', 'IT1', 'WELD', 7), ('D1', 'IT1', 'PAINT', 9)");
+            await AppFactory.Sql("INSERT INTO tbl_assemblyproductiondetails (loadingday, itemcode, process, readfrom) VALUES ('D1', 'IT1', 'WELD', 1301), ('D1', 'IT1', 'WELD', 1309), ('D1', 'IT1', 'WELD', 1305), ('D1', 'IT1', 'PAINT', 9)");
             Assert.Equal(new[] { expected }, await Strings($"ScannedRecordsCount/D1/{itemcode}/WELD"));
         }
 
@@ -167,6 +165,21 @@ namespace Industries_WebApi.Tests
             }
             await AppFactory.Sql("INSERT INTO tbl_assemblyproductiondetails (loadingday, itemcode, process, readfrom, finalkit) VALUES ('D1', 'IT1', 'WELD', {0}, 'FinalKit'), ('D1', 'IT1', 'WELD', 99, 'Partial')", finalKit);
             Assert.Equal(expected, await Strings("ScannedCTQProductionRecordsCount/D1/IT1/WELD"));
+        }
+
+        [Theory]
+        [InlineData(13.2, "178.46400")] // the percentage target is the smaller
+        [InlineData(250.0, "2603.00000")] // the FinalKit total is the smaller
+        [InlineData(null, "2603.00000")] // no indent row: MIN ignores the NULL target
+        public async Task ScannedCTQProductionResult_IsTheSmallerOfTargetAndFinalKitTotal(double? percentage, string expected)
+        {
+            await AppFactory.Sql("TRUNCATE tcpn_rmlcsheet_nestingindent, tbl_assemblyproductiondetails");
+            if (percentage != null)
+            {
+                await AppFactory.Sql("INSERT INTO tcpn_rmlcsheet_nestingindent (loadingdday, itemcode, process, approvedpercentage, actualpqty) VALUES ('D1', 'IT1', 'WELD', {0}, 1352)", (decimal)percentage);
+            }
+            await AppFactory.Sql("INSERT INTO tbl_assemblyproductiondetails (loadingday, itemcode, process, readfrom, finalkit) VALUES ('D1', 'IT1', 'WELD', 1301, 'FinalKit'), ('D1', 'IT1', 'WELD', 1302, 'FinalKit'), ('D1', 'IT1', 'WELD', 99, 'Partial')");
+            Assert.Equal(new[] { expected }, await Strings("ScannedCTQProductionResult/D1/IT1/WELD"));
         }
 
         [Fact]
@@ -211,10 +224,12 @@ namespace Industries_WebApi.Tests
         public async Task Processcolor_JoinsTheDistinctAllowedLocations()
         {
             await AppFactory.Sql("TRUNCATE tcpn_rmlcsheet_nestingindent");
-            await AppFactory.Sql("INSERT INTO tcpn_rmlcsheet_nestingindent (loadingdday, itemcode, allowedlocations) VALUES ('D1', 'I1', 'B'), ('D1', 'I2', 'A'), ('D1', 'I3', 'A'), ('D1', 'I4', NULL), ('D2', 'I5', 'C')");
+            await AppFactory.Sql("INSERT INTO tcpn_rmlcsheet_nestingindent (loadingdday, itemcode, allowedlocations) VALUES ('D1', 'I1', 'B'), ('D1', 'I2', 'A'), ('D1', 'I3', 'A'), ('D1', 'I4', NULL), ('D2', 'I5', 'C'), ('D3', 'I6', NULL)");
             Assert.Equal("A,B", (string)V(Assert.Single(await _app.Get(Url + "Processcolor/D1")), "TotalAllowedLocations"));
             // No rows: FOR XML gives NULL and so does STUFF.
             Assert.Null((string)V(Assert.Single(await _app.Get(Url + "Processcolor/D9")), "TotalAllowedLocations"));
+            // Only NULL locations: FOR XML gives '', and STUFF from past its end gives NULL.
+            Assert.Null((string)V(Assert.Single(await _app.Get(Url + "Processcolor/D3")), "TotalAllowedLocations"));
         }
     }
 }
