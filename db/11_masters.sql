@@ -41,7 +41,8 @@ LANGUAGE sql AS $$
     DELETE FROM loginforms
 $$;
 
--- LoginMaster: one user per LoginId; no History table.
+-- LoginMaster: one user per LoginId; no History table. The controller hashes the passwords and reads
+-- none back, so an update without a password keeps the stored one.
 DROP TYPE IF EXISTS dbo.typeLoginMaster CASCADE;
 CREATE TYPE dbo.typeLoginMaster AS (
     username varchar, loginid varchar, department varchar, password varchar, liveorretired varchar,
@@ -65,7 +66,7 @@ CREATE OR REPLACE FUNCTION dbo.spUpdateLoginMaster(typLoginMaster jsonb) RETURNS
 LANGUAGE sql AS $$
     UPDATE loginmasters m
     SET (username, loginid, department, password, liveorretired, updateddate)
-      = (t.username, t.loginid, t.department, t.password, t.liveorretired, localtimestamp)
+      = (t.username, t.loginid, t.department, coalesce(t.password, m.password), t.liveorretired, localtimestamp)
     FROM jsonb_populate_recordset(NULL::dbo.typeLoginMaster, typLoginMaster) t
     WHERE m.loginid = t.loginid
     RETURNING m.*

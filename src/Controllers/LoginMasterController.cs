@@ -1,6 +1,7 @@
 #nullable disable
 using Industries_WebApi.Models;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Identity;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,11 +19,24 @@ namespace Industries_WebApi.Controllers
     public class LoginMasterController : ControllerBase
     {
         private readonly IndustriesDBContext _context;
+        private static readonly PasswordHasher<LoginMaster> _hasher = new PasswordHasher<LoginMaster>();
 
         public LoginMasterController(IndustriesDBContext context)
         {
             _context = context;
         }
+
+        // Passwords are stored as salted hashes, never as the posted text.
+        private static void HashPasswords(List<LoginMaster> logins) =>
+            logins.ForEach(l => l.Password = l.Password == null ? null : _hasher.HashPassword(l, l.Password));
+
+        // What goes back to a caller carries no password hash.
+        private static List<LoginMaster> WithoutPasswords(List<LoginMaster> logins)
+        {
+            logins.ForEach(l => l.Password = null);
+            return logins;
+        }
+
         // GET: api/LoginMaster
         [HttpGet]
         public async Task<ActionResult<IEnumerable<LoginMaster>>> GetLoginMaster()
@@ -32,11 +46,11 @@ namespace Industries_WebApi.Controllers
             {
                 var _LoginMaster = await _context.LoginMasters.FromSqlRaw("exec dbo.spSelectLoginMaster").ToListAsync();
 
-                return _LoginMaster;
+                return WithoutPasswords(_LoginMaster);
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
         // GET api/LoginMaster/LoginID
@@ -53,7 +67,7 @@ namespace Industries_WebApi.Controllers
                 {
                     throw (new Exception("Record Not found"));
                 }
-                return _LoginMaster;
+                return WithoutPasswords(_LoginMaster);
             }
             catch (Exception ex)
             {
@@ -69,13 +83,15 @@ namespace Industries_WebApi.Controllers
         {
             var _LoginMaster = await _context.LoginMasters
                 .Where(e => e.LoginId == loginMaster.LoginId 
-                && e.Password== loginMaster.Password
+                && e.Password != null && loginMaster.Password != null
                 && e.LiveorRetired == "L").ToListAsync();
-            if (_LoginMaster == null)
+            _LoginMaster = _LoginMaster.Where(e => _hasher.VerifyHashedPassword(e, e.Password, loginMaster.Password)
+                != PasswordVerificationResult.Failed).ToList();
+            if (_LoginMaster.Count == 0)
             {
-                throw (new Exception("Record Not found"));
+                return Unauthorized();
             }
-            return _LoginMaster;
+            return WithoutPasswords(_LoginMaster);
         }
 
         // POST: api/LoginMaster
@@ -85,6 +101,7 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
+                HashPasswords(_LoginMaster);
                 var sJSON = JsonConvert.SerializeObject(_LoginMaster);
                 DataTable dataTable =
                     (DataTable)JsonConvert.DeserializeObject(sJSON,
@@ -98,11 +115,11 @@ namespace Industries_WebApi.Controllers
                 var response = await _context.LoginMasters.FromSqlRaw(
                     "exec dbo.spInsertLoginMaster @typLoginMaster", TemplateType).ToListAsync();
 
-                return response;
+                return WithoutPasswords(response);
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -113,6 +130,7 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
+                HashPasswords(_LoginMaster);
                 var sJSON = JsonConvert.SerializeObject(_LoginMaster);
                 DataTable dataTable =
                     (DataTable)JsonConvert.DeserializeObject(sJSON,
@@ -128,11 +146,11 @@ namespace Industries_WebApi.Controllers
                     _context.LoginMasters.FromSqlRaw(
                         "exec dbo.spUpdateLoginMaster @typLoginMaster", TemplateType
                         ).ToListAsync();
-                return LoginMaster;
+                return WithoutPasswords(LoginMaster);
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         // DELETE: api/LoginMaster
@@ -150,7 +168,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
                 return StatusCode(StatusCodes.Status500InternalServerError,
-                    "Error deleting record" + ex);
+                    "Error deleting record");
             }
         }
     }

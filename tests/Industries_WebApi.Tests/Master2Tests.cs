@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Xunit;
@@ -81,17 +82,21 @@ namespace Industries_WebApi.Tests
                 new { Username = "Ravi", LoginId = "ravi", Department = "QA", Password = "pw2", LiveorRetired = "R" },
             });
             Assert.Equal(2, posted.Count());
+            Assert.NotEqual("pw1", (string)await Scalar("SELECT password FROM loginmasters WHERE loginid = 'asha'"));
 
             Assert.Equal(new[] { "asha", "ravi" }, (await _app.Get("/api/LoginMaster")).Select(r => (string)r["loginId"]));
             Assert.Equal("QA", (string)(await _app.Get("/api/LoginMaster/ravi")).Single()["department"]);
 
+            // An update without a password keeps the stored one.
             await _app.Send(HttpMethod.Put, "/api/LoginMaster", new[]
             {
-                new { Username = "Ravi K", LoginId = "ravi", Department = "Planning", Password = "pw2", LiveorRetired = "R" },
+                new { Username = "Ravi K", LoginId = "ravi", Department = "Planning", LiveorRetired = "L" },
             });
             var ravi = (await _app.Get("/api/LoginMaster/ravi")).Single();
             Assert.Equal("Planning", (string)ravi["department"]);
             Assert.Equal("Ravi K", (string)ravi["username"]);
+            Assert.Null((string)ravi["password"]);
+            Assert.Single(await _app.Send(HttpMethod.Post, "/api/LoginMaster/Login", new { LoginId = "ravi", Password = "pw2" }));
             Assert.Equal("Stores", (string)(await _app.Get("/api/LoginMaster/asha")).Single()["department"]);
 
             await Delete("/api/LoginMaster");
@@ -109,8 +114,12 @@ namespace Industries_WebApi.Tests
                 new { Username = "Asha", LoginId = "asha", Department = "Stores", Password = "pw1", LiveorRetired = "L" },
                 new { Username = "Ravi", LoginId = "ravi", Department = "QA", Password = "pw2", LiveorRetired = "R" },
             });
-            var result = await _app.Send(HttpMethod.Post, "/api/LoginMaster/Login", new { LoginId = loginId, Password = password });
-            Assert.Equal(found == null ? Array.Empty<string>() : new[] { found }, result.Select(r => (string)r["username"]));
+            var response = await Call(HttpMethod.Post, "/api/LoginMaster/Login", JsonConvert.SerializeObject(new { LoginId = loginId, Password = password }));
+            Assert.Equal(found == null ? HttpStatusCode.Unauthorized : HttpStatusCode.OK, response.StatusCode);
+            if (found != null)
+            {
+                Assert.Equal(new[] { found }, JArray.Parse(await response.Content.ReadAsStringAsync()).Select(r => (string)r["username"]));
+            }
         }
 
         private static object Nesting(string key, string nestingNo, int? qty, int? nestingQty) => new
