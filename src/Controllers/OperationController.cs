@@ -87,6 +87,14 @@ namespace Industries_WebApi.Controllers
             return Path.GetFullPath(fileName).StartsWith(root, StringComparison.Ordinal);
         }
 
+        // A file is the code's own when its name goes on after the code with no further letter or
+        // digit, so "IT100-a.png" is IT100's and not IT10's.
+        private static bool IsOfCode(string file, string code)
+        {
+            string rest = Path.GetFileName(file).Substring(code.Length);
+            return rest.Length == 0 || !char.IsLetterOrDigit(rest[0]);
+        }
+
         private void GenerateMainFile(string mainFileName, string filePattern, string filePath)
         {
             // The combined PDF is built only once; if it already exists, newly added scans for the
@@ -95,7 +103,7 @@ namespace Industries_WebApi.Controllers
             {
                 // Compiling image and pdf files to pdf
                 string filesToMerge = filePattern + "*.*";
-                string[] files = Directory.GetFiles(filePath, filesToMerge).ToArray();
+                string[] files = Directory.GetFiles(filePath, filesToMerge).Where(f => IsOfCode(f, filePattern)).ToArray();
                 if (files.Count() > 0)
                 {
                     iText.Layout.Document imgDocument = null;
@@ -105,14 +113,12 @@ namespace Industries_WebApi.Controllers
                         FileInfo fi = new FileInfo(item);
                         string fileExt = fi.Extension;
                         string pdfFileName;
-                        switch (fileExt)
+                        switch (fileExt.ToLowerInvariant())
                         {
                             case ".png":
                             case ".jpg":
                             case ".jpeg":
-                                // Replace swaps every occurrence of the extension text in the full
-                                // path, not only the trailing one.
-                                pdfFileName = item.Replace(fi.Extension, ".pdf");
+                                pdfFileName = Path.ChangeExtension(item, ".pdf");
                                 imgDocument = ManipulatePdf(pdfFileName, item);
                                 generatedPdfList.Add(pdfFileName);
                                 break;
@@ -122,7 +128,7 @@ namespace Industries_WebApi.Controllers
                     }
                     //Merging all the files to a mainFile
                     filesToMerge = filePattern + "*.pdf*";
-                    files = Directory.GetFiles(filePath, filesToMerge).ToArray();
+                    files = Directory.GetFiles(filePath, filesToMerge).Where(f => IsOfCode(f, filePattern)).ToArray();
                     if (files.Count() > 0)
                     {
                         var writer = new iText.Kernel.Pdf.PdfWriter(mainFileName);

@@ -61,14 +61,14 @@ namespace Industries_WebApi.Controllers
                     };
                     string json = JsonConvert.SerializeObject(qRBody);
 
-                    QRCodeGenerator qRGenerator = new QRCodeGenerator();
+                    using QRCodeGenerator qRGenerator = new QRCodeGenerator();
                     // Error correction level Q lets a partly damaged or dirty label still scan, at
                     // the cost of a larger code.
-                    QRCodeData qrData = qRGenerator.CreateQrCode(json, QRCodeGenerator.ECCLevel.Q);
-                    QRCode qrCode = new QRCode(qrData);
+                    using QRCodeData qrData = qRGenerator.CreateQrCode(json, QRCodeGenerator.ECCLevel.Q);
+                    using QRCode qrCode = new QRCode(qrData);
                     // Each module is drawn 20 pixels wide, so the image size grows with the length
                     // of the JSON payload.
-                    Bitmap qrBitmap = qrCode.GetGraphic(20);
+                    using Bitmap qrBitmap = qrCode.GetGraphic(20);
                     byte[] qrByte = BitmapToBytesCode(qrBitmap);
                     // The bytes are PNG (BitmapToBytesCode always saves as PNG) even though the
                     // prefix says image/jpg; the prefix lets a client use the string directly as
@@ -82,7 +82,7 @@ namespace Industries_WebApi.Controllers
             {
                 // Any failure, including a bad image encode, ends the whole list; partial results
                 // are dropped.
-                return StatusCode(500, "Error creating record" + ex );
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -92,10 +92,10 @@ namespace Industries_WebApi.Controllers
             List<string> imageList = new List<string>();
             string json = JsonConvert.SerializeObject(qRBody);
 
-            QRCodeGenerator qRGenerator = new QRCodeGenerator();
-            QRCodeData qrData = qRGenerator.CreateQrCode(json, QRCodeGenerator.ECCLevel.Q);
-            QRCode qrCode = new QRCode(qrData);
-            Bitmap qrBitmap = qrCode.GetGraphic(20);
+            using QRCodeGenerator qRGenerator = new QRCodeGenerator();
+            using QRCodeData qrData = qRGenerator.CreateQrCode(json, QRCodeGenerator.ECCLevel.Q);
+            using QRCode qrCode = new QRCode(qrData);
+            using Bitmap qrBitmap = qrCode.GetGraphic(20);
             byte[] qrByte = BitmapToBytesCode(qrBitmap);
             // Unlike getQRData, this returns bare base64 with no data-URI prefix, so callers must
             // add one themselves.

@@ -59,6 +59,7 @@ namespace Industries_WebApi.Tests
                 document.Save(Path.Combine(folder, "IT100-c.pdf"));
             }
             File.WriteAllText(Path.Combine(folder, "OTHER.png"), "not of this code");
+            File.Copy(Path.Combine(folder, "IT100-c.pdf"), Path.Combine(folder, "IT1000.pdf"));
 
             var result = await _app.Get("/api/Operation/getItemImage/IT100");
 
