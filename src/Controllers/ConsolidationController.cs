@@ -47,7 +47,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
 
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
         [Route("api/[Controller]/[action]")]
@@ -64,7 +64,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
 
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
         [Route("api/[Controller]/[action]")]
@@ -80,7 +80,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
 
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -120,7 +120,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -570,7 +570,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
 
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -619,7 +619,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
     }

@@ -56,10 +56,9 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // Any failure, including a failure while reading data, comes back as 500 with the
-                // full exception text added to a fixed "Error creating record" message. No record
-                // is created by this action.
-                return StatusCode(500, "Error creating record" + ex);
+                // Any failure, including a failure while reading data, comes back as 500 with a
+                // fixed "Error creating record" message. No record is created by this action.
+                return StatusCode(500, "Error creating record");
             }
         }
         //action for Returning List of Dummy-Load-day In List without APPROVED status
@@ -74,7 +73,7 @@ namespace Industries_WebApi.Controllers
             }
              catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -90,7 +89,7 @@ namespace Industries_WebApi.Controllers
             }
              catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -128,7 +127,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
 
         }
@@ -385,7 +384,7 @@ namespace Industries_WebApi.Controllers
             }
              catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
 
         }

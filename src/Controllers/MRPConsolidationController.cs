@@ -69,10 +69,9 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // The response body joins the message with the full exception text, stack trace
-                // included. Any failure, whether opening the connection, running the procedure or
-                // converting a column, ends up here as a 500.
-                return StatusCode(500, "Error creating record" + ex);
+                // The response body is the fixed message alone. Any failure, whether opening the
+                // connection, running the procedure or converting a column, ends up here as a 500.
+                return StatusCode(500, "Error creating record");
 
             }
         }
@@ -592,7 +591,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
 
             }
         }

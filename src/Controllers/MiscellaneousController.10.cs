@@ -128,10 +128,10 @@ namespace Industries_WebApi.Controllers
             {
                 // Any failure inside the try, whether from opening the connection, running the
                 // procedure or reading a missing column by name, ends here as a 500 whose body is
-                // the fixed text joined to the exception's full ToString output. The catch ends
+                // the fixed text alone. The catch ends
                 // the method, so the connection's using declaration still disposes it on this
                 // path.
-                return StatusCode((int)HttpStatusCode.InternalServerError, "Error creating record" + ex);
+                return StatusCode((int)HttpStatusCode.InternalServerError, "Error creating record");
             }
 
         }

@@ -72,10 +72,8 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // The full exception text, including stack trace and SQL details, goes into the
-                // 500 body; the message says "creating record" even though this endpoint only
-                // reads.
-                return StatusCode(500, $"Error creating record" + ex);
+                // The message says "creating record" even though this endpoint only reads.
+                return StatusCode(500, $"Error creating record");
             }
         }
 
@@ -114,7 +112,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, $"Error creating record" + ex);
+                return StatusCode(500, $"Error creating record");
             }
         }
 
@@ -154,7 +152,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, $"Error creating record" + ex);
+                return StatusCode(500, $"Error creating record");
             }
         }
 
@@ -195,7 +193,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, $"Error creating record" + ex);
+                return StatusCode(500, $"Error creating record");
             }
         }
     }

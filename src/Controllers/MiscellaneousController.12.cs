@@ -59,9 +59,8 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // The full exception text, including the stack trace, is appended to the response
-                // body. The message says "creating record" even though this is a read.
-                return StatusCode(500, "Error creating record" + ex);
+                // The message says "creating record" even though this is a read.
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -103,7 +102,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -144,7 +143,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 

@@ -79,17 +79,17 @@ namespace Industries_WebApi.Controllers
                 var data = getQRString(readyToPrintdetails);
 
 
-                QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                using QRCodeGenerator qrGenerator = new QRCodeGenerator();
                 // ECC level Q trades some capacity for damage tolerance. The payload grows with
                 // each filled process step.
-                QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
-                QRCode qrCode = new QRCode(qrCodeData);
+                using QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
+                using QRCode qrCode = new QRCode(qrCodeData);
 
                 // 20 pixels per QR module.
-                Bitmap qrBitmap = qrCode.GetGraphic(20);
+                using Bitmap qrBitmap = qrCode.GetGraphic(20);
                 byte[] bitmapArray = BitmapToBytesCode(qrBitmap);
 
-                readyToPrintdetails.base64Str = "data:image/jpg;base64," + Convert.ToBase64String(bitmapArray);
+                readyToPrintdetails.base64Str = "data:image/png;base64," + Convert.ToBase64String(bitmapArray);
                 resultList.Add(readyToPrintdetails);
             }
 
@@ -119,14 +119,14 @@ namespace Industries_WebApi.Controllers
                     var data = getQRString(readyToPrintdetails);
 
 
-                    QRCodeGenerator qrGenerator = new QRCodeGenerator();
-                    QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
-                    QRCode qrCode = new QRCode(qrCodeData);
+                    using QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                    using QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
+                    using QRCode qrCode = new QRCode(qrCodeData);
 
-                    Bitmap qrBitmap = qrCode.GetGraphic(20);
+                    using Bitmap qrBitmap = qrCode.GetGraphic(20);
                     byte[] bitmapArray = BitmapToBytesCode(qrBitmap);
 
-                    readyToPrintdetails.base64Str = "data:image/jpg;base64," + Convert.ToBase64String(bitmapArray);
+                    readyToPrintdetails.base64Str = "data:image/png;base64," + Convert.ToBase64String(bitmapArray);
                     resultList.Add(readyToPrintdetails);
 
                 }
@@ -145,14 +145,14 @@ namespace Industries_WebApi.Controllers
                 var data = getQRString(nestingPrintDetails);
 
 
-                QRCodeGenerator qrGenerator = new QRCodeGenerator();
-                QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
-                QRCode qrCode = new QRCode(qrCodeData);
+                using QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                using QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
+                using QRCode qrCode = new QRCode(qrCodeData);
 
-                Bitmap qrBitmap = qrCode.GetGraphic(20);
+                using Bitmap qrBitmap = qrCode.GetGraphic(20);
                 byte[] bitmapArray = BitmapToBytesCode(qrBitmap);
 
-                nestingPrintDetails.base64Str = "data:image/jpg;base64," + Convert.ToBase64String(bitmapArray);
+                nestingPrintDetails.base64Str = "data:image/png;base64," + Convert.ToBase64String(bitmapArray);
                 resultList.Add(nestingPrintDetails);
                 return;
             }
@@ -169,14 +169,14 @@ namespace Industries_WebApi.Controllers
                 var data = getQRString(readyToPrintdetails);
 
 
-                QRCodeGenerator qrGenerator = new QRCodeGenerator();
-                QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
-                QRCode qrCode = new QRCode(qrCodeData);
+                using QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                using QRCodeData qrCodeData = qrGenerator.CreateQrCode(data, QRCodeGenerator.ECCLevel.Q);
+                using QRCode qrCode = new QRCode(qrCodeData);
 
-                Bitmap qrBitmap = qrCode.GetGraphic(20);
+                using Bitmap qrBitmap = qrCode.GetGraphic(20);
                 byte[] bitmapArray = BitmapToBytesCode(qrBitmap);
 
-                readyToPrintdetails.base64Str = "data:image/jpg;base64," + Convert.ToBase64String(bitmapArray);
+                readyToPrintdetails.base64Str = "data:image/png;base64," + Convert.ToBase64String(bitmapArray);
                 resultList.Add(readyToPrintdetails);
 
             }

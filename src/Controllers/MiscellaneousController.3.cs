@@ -61,9 +61,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception e)
             {
-                // The 500 body concatenates the whole exception, so the client receives the
-                // message and stack trace as plain text.
-                return StatusCode(500, "Error creating record" + e);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -98,7 +96,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception e)
             {
-                return StatusCode(500, "Error creating record" + e);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -131,7 +129,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception e)
             {
-                return StatusCode(500, "Error creating record" + e);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -162,7 +160,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception e)
             {
-                return StatusCode(500, "Error creating record" + e);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -198,7 +196,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception e)
             {
-                return StatusCode(500, "Error creating record" + e);
+                return StatusCode(500, "Error creating record");
             }
         }
 

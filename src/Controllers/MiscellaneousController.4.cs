@@ -51,9 +51,8 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // Every failure, reads included, returns 500 with this same text and the full
-                // exception appended, stack trace included.
-                return StatusCode(500, "Error creating record" + ex.ToString());
+                // Every failure, reads included, returns 500 with this same text.
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -96,7 +95,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex.ToString());
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -116,7 +115,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex.ToString());
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -134,7 +133,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex.ToString());
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -178,7 +177,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex.ToString());
+                return StatusCode(500, "Error creating record");
             }
 
         }

@@ -51,10 +51,9 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // The whole exception, including its stack trace, is appended to the response
-                // body. The message says "Error creating record" even though this action only
-                // reads data.
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                // The message says "Error creating record" even though this action only reads
+                // data.
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -89,7 +88,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -148,7 +147,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -188,7 +187,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -226,7 +225,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
     }

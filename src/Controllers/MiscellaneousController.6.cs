@@ -90,22 +90,22 @@ namespace Industries_WebApi.Controllers
                             // item code and nesting number. Renaming QRBody's properties or
                             // changing the serializer settings changes what every scanner reads.
                             var jsonToQR = JsonConvert.SerializeObject(qrBody);
-                            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                            using QRCodeGenerator qrGenerator = new QRCodeGenerator();
                             // ECC level Q lets a scanner still read a code with roughly a quarter
                             // of it damaged. It also makes the symbol denser than the lower levels
                             // do.
-                            var qrData = qrGenerator.CreateQrCode(jsonToQR,QRCodeGenerator.ECCLevel.Q);
-                            var qrCode = new QRCode(qrData);
+                            using var qrData = qrGenerator.CreateQrCode(jsonToQR,QRCodeGenerator.ECCLevel.Q);
+                            using var qrCode = new QRCode(qrData);
                             // Each QR module is drawn 20 pixels wide, so a 29-module symbol
                             // becomes a 580×580 bitmap. Longer item codes mean more modules and a
                             // larger image.
-                            Bitmap qrBitmap = qrCode.GetGraphic(20);
+                            using Bitmap qrBitmap = qrCode.GetGraphic(20);
                             byte[] barcodeImage = BitmapToBytesCode(qrBitmap);
 
 
                             // The image is embedded as a data URI so a client can place it
                             // straight into an img source without a second request.
-                            objPrint.base64Str = "data:image/jpg;base64,"+Convert.ToBase64String(barcodeImage);
+                            objPrint.base64Str = "data:image/png;base64,"+Convert.ToBase64String(barcodeImage);
 
                             
                             nuCExcel.Add(objPrint);
@@ -118,8 +118,8 @@ namespace Industries_WebApi.Controllers
             catch (Exception e)
             {
                // Any failure, whether from connecting, reading, casting or QR generation, reaches
-               // here. The full exception text goes back in the response body.
-               return StatusCode(500, "Error creating record" + e.ToString());
+               // here as a 500 with fixed text.
+               return StatusCode(500, "Error creating record");
             }
         }
 
@@ -165,7 +165,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception e)
             {
-               return StatusCode(500, "Error creating record" + e.ToString());
+               return StatusCode(500, "Error creating record");
             }
         }
     }

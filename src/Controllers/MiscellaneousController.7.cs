@@ -51,8 +51,8 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
                 // Any failure, including connection, procedure or column-name errors, is returned
-                // as a 500 whose body contains the full exception text.
-                return StatusCode(500, "Error creating record" + ex);
+                // as a 500 with fixed text.
+                return StatusCode(500, "Error creating record");
             }
             return responseList;
         }
@@ -130,23 +130,23 @@ namespace Industries_WebApi.Controllers
                             qRBody.NestingNo = responseRecord.Nestingno;
 
                             string jsonData = JsonConvert.SerializeObject(qRBody);
-                            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                            using QRCodeGenerator qrGenerator = new QRCodeGenerator();
                             // ECC level Q lets the code still be read with roughly a quarter of
                             // its modules damaged, at the cost of a larger symbol than levels L or
                             // M for the same JSON.
-                            QRCodeData qrCodeData = qrGenerator.CreateQrCode(jsonData, QRCodeGenerator.ECCLevel.Q);
-                            QRCode qrCode = new QRCode(qrCodeData);
+                            using QRCodeData qrCodeData = qrGenerator.CreateQrCode(jsonData, QRCodeGenerator.ECCLevel.Q);
+                            using QRCode qrCode = new QRCode(qrCodeData);
                             // Each QR module is drawn 20 pixels wide, so a symbol of 29 modules
                             // plus the quiet zone gives an image several hundred pixels square.
                             // Lowering this shrinks the base64 string in every record.
-                            Bitmap qrCodeImage = qrCode.GetGraphic(20);
+                            using Bitmap qrCodeImage = qrCode.GetGraphic(20);
                             Bitmap btm = qrCodeImage;
                             byte[] b = BitmapToBytesCode(btm);
 
                             // The data URI prefix lets a browser use base64Str directly as an
                             // image source; the bytes come from BitmapToBytesCode, so the declared
-                            // jpg type has to match the format that method writes.
-                            responseRecord.base64Str = "data:image/jpg;base64," + Convert.ToBase64String(b);
+                            // png type has to match the format that method writes.
+                            responseRecord.base64Str = "data:image/png;base64," + Convert.ToBase64String(b);
 
                             responseList.Add(responseRecord);
 
@@ -156,7 +156,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
             return generateQRData(responseList);
         }
@@ -207,7 +207,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
             return responseList;
         }

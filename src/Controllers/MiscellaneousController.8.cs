@@ -71,7 +71,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
     }

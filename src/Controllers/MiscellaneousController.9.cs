@@ -98,9 +98,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // The exception's full ToString, including the stack trace, is appended to the 500
-                // body.
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -142,7 +140,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -183,7 +181,7 @@ namespace Industries_WebApi.Controllers
             {
                 // The message says "creating record" although this method only reads; callers
                 // should go by the 500 status rather than the text.
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
         #endregion

@@ -70,10 +70,9 @@ namespace Industries_WebApi.Controllers
                     // of the JSON payload.
                     using Bitmap qrBitmap = qrCode.GetGraphic(20);
                     byte[] qrByte = BitmapToBytesCode(qrBitmap);
-                    // The bytes are PNG (BitmapToBytesCode always saves as PNG) even though the
-                    // prefix says image/jpg; the prefix lets a client use the string directly as
-                    // an image source.
-                    data.base64Str = "data:image/jpg;base64," + Convert.ToBase64String(qrByte);
+                    // The bytes are PNG (BitmapToBytesCode always saves as PNG), as the prefix
+                    // says; the prefix lets a client use the string directly as an image source.
+                    data.base64Str = "data:image/png;base64," + Convert.ToBase64String(qrByte);
                     qRData.Add(data);
                 }
                 return qRData;

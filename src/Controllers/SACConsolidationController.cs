@@ -61,9 +61,9 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // Every failure lands here as a 500 carrying the full exception text. That covers
-                // a failed open, an error from the procedure, or a bad cast.
-                return StatusCode(500, "Error creating record" + ex);
+                // Every failure lands here as a 500 with fixed text. That covers a failed open, an
+                // error from the procedure, or a bad cast.
+                return StatusCode(500, "Error creating record");
             }
         }
     }

@@ -65,7 +65,7 @@ namespace Industries_WebApi.Controllers
             } catch (Exception ex) 
             {
 
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex.ToString()); 
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record"); 
 
             }
 
@@ -172,7 +172,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex) 
             {
 
-                    return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex.ToString()); 
+                    return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record"); 
             }
 
         }

@@ -36,8 +36,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                // The message is joined to the exception text with no separator.
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex.Message);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -96,7 +95,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex.Message);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 

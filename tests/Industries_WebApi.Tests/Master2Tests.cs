@@ -183,8 +183,8 @@ namespace Industries_WebApi.Tests
             var first = data.Single(r => (string)r["itemcode"] == "IC1");
             Assert.Equal(("D1", "N1", 12, 5), ((string)first["loadday"], (string)first["nestingNo"], (int)first["qty"], (int)first["nestingQty"]));
             string image = (string)first["base64Str"];
-            Assert.StartsWith("data:image/jpg;base64,", image);
-            using var bitmap = new Bitmap(new MemoryStream(Convert.FromBase64String(image.Substring("data:image/jpg;base64,".Length))));
+            Assert.StartsWith("data:image/png;base64,", image);
+            using var bitmap = new Bitmap(new MemoryStream(Convert.FromBase64String(image.Substring("data:image/png;base64,".Length))));
             Assert.Equal(0, bitmap.Width % 20);
 
             Assert.Empty(await _app.Get("/api/QR/D1/N9"));

@@ -185,7 +185,7 @@ namespace Industries_WebApi.Tests
             Assert.All(labels, x => Assert.Equal("Acme Rail", (string)x["customername"]));
             Assert.Equal("Laser", (string)labels[3]["process1"]);
             Assert.Equal("NO-N1", (string)labels[3]["nestingno"]);
-            var png = Convert.FromBase64String(((string)labels[0]["base64Str"]).Substring("data:image/jpg;base64,".Length));
+            var png = Convert.FromBase64String(((string)labels[0]["base64Str"]).Substring("data:image/png;base64,".Length));
             using var bitmap = new Bitmap(new MemoryStream(png));
             Assert.Equal(0, bitmap.Width % 20);
         }
@@ -248,7 +248,7 @@ namespace Industries_WebApi.Tests
 
             var printed = await _app.Send(HttpMethod.Post, "/api/Miscellaneous/printNonLaserList", rows);
             Assert.Equal(new[] { "1/3", "2/3", "3/3", "5B-5" }, Field(printed, "qtyStr"));
-            Assert.All(printed, x => Assert.StartsWith("data:image/jpg;base64,", (string)x["base64Str"]));
+            Assert.All(printed, x => Assert.StartsWith("data:image/png;base64,", (string)x["base64Str"]));
 
             var generated = await _app.Send(HttpMethod.Post, "/api/Miscellaneous/GenerateNestingPrint", rows);
             Assert.Equal(new[] { "1/3", "2/3", "3/3", "5B-5" }, Field(generated, "qtyStr"));

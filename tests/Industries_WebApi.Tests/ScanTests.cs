@@ -224,7 +224,10 @@ namespace Industries_WebApi.Tests
         [InlineData("GetSPRecordsCount")]
         public async Task AMissingQueryValueIsAnError(string action)
         {
-            Assert.Equal(HttpStatusCode.InternalServerError, await Status(HttpMethod.Get, "/api/Miscellaneous/" + action + "?Loadday=D1&Itemcode=IT1"));
+            var response = await _app.CreateClient().GetAsync("/api/Miscellaneous/" + action + "?Loadday=D1&Itemcode=IT1");
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            // The body is the fixed text alone: nothing of the exception reaches the caller.
+            Assert.Equal("Error creating record", await response.Content.ReadAsStringAsync());
         }
     }
 }
