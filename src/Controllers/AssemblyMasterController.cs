@@ -42,7 +42,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -102,7 +102,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
 
@@ -131,7 +131,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -146,7 +146,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record");
             }
         }
     }

@@ -34,7 +34,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception error)
             {
-                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + error);
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -92,7 +92,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception error)
             {
-                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + error);
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
 
@@ -115,7 +115,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception error)
             {
-                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + error);
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
 
@@ -140,7 +140,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception error)
             {
-                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + error);
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -155,7 +155,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception error)
             {
-                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record" + error);
+                return this.StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record");
             }
         }
     }

@@ -33,7 +33,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex);
+                return StatusCode(500, "Error creating record");
             }
         }
         // GET api/<ItemMasterController>/5
@@ -79,7 +79,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error inserting record" + ex);
+                return StatusCode(500, "Error inserting record");
             }
         }
 
@@ -114,7 +114,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error updating record" + ex);
+                return StatusCode(500, "Error updating record");
             }
         }
 
@@ -137,7 +137,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error updating record" + ex);
+                return StatusCode(500, "Error updating record");
             }
         }
 
@@ -152,7 +152,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error deleting record" + ex);
+                return StatusCode(500, "Error deleting record");
             }
         }
 

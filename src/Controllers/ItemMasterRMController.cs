@@ -34,7 +34,7 @@ namespace Industries_WebApi.Controllers
             }
             catch(Exception ex) 
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -98,7 +98,7 @@ namespace Industries_WebApi.Controllers
 
                 return itemmasterrm;
             }
-            catch (Exception ex) { return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString()); }
+            catch (Exception ex) { return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record"); }
         }
         [HttpPut]
         public async Task<ActionResult<IEnumerable<ItemMasterRm>>> PutItemMasterRM([FromBody] List<ItemMasterRm> _itemmasterRMlist)
@@ -119,7 +119,7 @@ namespace Industries_WebApi.Controllers
             }
             catch(Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
 
@@ -142,7 +142,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -156,7 +156,7 @@ namespace Industries_WebApi.Controllers
                 return Content("Success");
             }catch(Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record"+ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record");
             }
              
         }

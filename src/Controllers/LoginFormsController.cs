@@ -32,7 +32,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
         [HttpGet("{LoginID}")]
@@ -64,7 +64,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -87,7 +87,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         [HttpDelete]
@@ -101,7 +101,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record");
             }
         }
     }

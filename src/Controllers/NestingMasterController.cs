@@ -33,7 +33,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
 
@@ -68,7 +68,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (System.Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -92,7 +92,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (System.Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -133,7 +133,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (System.Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
 
@@ -156,7 +156,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (System.Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
 
@@ -170,7 +170,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (System.Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record");
             }
         }
     }

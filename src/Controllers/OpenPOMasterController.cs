@@ -31,7 +31,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
         [HttpGet("{Itemcode}")]
@@ -67,7 +67,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
 
@@ -105,7 +105,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         [HttpPut]
@@ -130,7 +130,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         [HttpDelete]
@@ -143,7 +143,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record" + ex);
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error deleting record");
             }
         }
     }

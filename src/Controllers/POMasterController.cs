@@ -34,7 +34,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
         }
         // GET: api/POMaster/{ponum}/{itemcode}
@@ -67,7 +67,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error inserting record");
             }
         }
         // PUT:
@@ -95,7 +95,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         // PUT:
@@ -128,7 +128,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         // PUT
@@ -150,7 +150,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record" + ex.ToString());
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error updating record");
             }
         }
         [HttpDelete]
@@ -164,8 +164,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
                 return StatusCode(
-                      StatusCodes.Status500InternalServerError, "Error deleting record" +
-                                        ex.ToString());
+                      StatusCodes.Status500InternalServerError, "Error deleting record");
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Industries_WebApi.Controllers
 
             catch (Exception ex)
             {
-                return StatusCode(500, "Error creating record" + ex.ToString());
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -84,7 +84,7 @@ namespace Industries_WebApi.Controllers
 
             catch (Exception ex)
             {
-                return StatusCode(500, "Error inserting record" + ex.ToString());
+                return StatusCode(500, "Error inserting record");
             }
         }
 
@@ -119,7 +119,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error updating record" + ex.ToString());
+                return StatusCode(500, "Error updating record");
             }
         }
 
@@ -142,7 +142,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error updating record" + ex.ToString());
+                return StatusCode(500, "Error updating record");
             }
         }
 
@@ -158,7 +158,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, "Error deleting record" + ex.ToString());
+                return StatusCode(500, "Error deleting record");
             }
         }
 

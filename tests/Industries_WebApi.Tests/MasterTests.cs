@@ -133,7 +133,7 @@ namespace Industries_WebApi.Tests
             Assert.Equal(0, await Count($"SELECT count(*) FROM {master}histories"));
         }
 
-        // The primary key refuses a repeated or a missing key, and the list keeps its one row.
+        // The primary key refuses a repeated or a missing key, with the fixed text alone, and the list keeps its one row.
         [Theory]
         [InlineData("ComponentMaster", "componentmasters", "ItemCode")]
         [InlineData("CTQMaster", "ctqmasters", "ItemcodeWithProcess")]
@@ -147,7 +147,9 @@ namespace Industries_WebApi.Tests
             await AppFactory.Sql("TRUNCATE " + master);
             string url = "/api/" + api;
             await _app.Send(HttpMethod.Post, url, new[] { Row(key, "K-1") });
-            Assert.Equal(HttpStatusCode.InternalServerError, await Status(HttpMethod.Post, url, new[] { Row(key, "K-1") }));
+            var refused = await _app.CreateClient().PostAsync(url, new StringContent(JsonConvert.SerializeObject(new[] { Row(key, "K-1") }), Encoding.UTF8, "application/json"));
+            Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
+            Assert.Equal("Error inserting record", await refused.Content.ReadAsStringAsync()); // nothing of the exception
             Assert.Equal(HttpStatusCode.InternalServerError, await Status(HttpMethod.Post, url, new[] { Row(key, null) }));
             Assert.Equal(new[] { "K-1" }, Values(await _app.Get(url), key));
         }
