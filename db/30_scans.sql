@@ -1,5 +1,5 @@
 -- Scan records (ScannedRecords, ScannedCTQRecordsProduction/Quality, ScannedPhysicalQtyAcceptance-
--- Production/Quality controllers) and the scan counts that MiscellaneousController.9.cs to .12.cs read.
+-- Production/Quality controllers) and the scan counts that MiscellaneousController's Trackreport, ScannedCTQDetails, ScanInspectionCounts and CalculatedScanCounts read.
 
 -- The scans' key strings are their only identity: a repeat scan with the same key clashes.
 CREATE UNIQUE INDEX IF NOT EXISTS scannedrecords_key ON scannedrecords (ldayicodeprocposnestnumprocessnum);

@@ -1,4 +1,4 @@
--- The nesting procedures (MiscellaneousController.3.cs to .8.cs): the nesting and dummy nesting
+-- The nesting procedures (the MiscellaneousController pieces from DummyNestingAndLoadingLists to Stages): the nesting and dummy nesting
 -- lists, the nesting print lists and labels, the other-than-laser list, the customer and item-code
 -- matches and the missing item codes. Each stands as a function named as the code calls it; the
 -- raw-SQL twins in MiscellaneousController.cs show the rules most of them follow.

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Industries_WebApi.Tests
 {
-    /// <summary>The nesting lists, the nesting labels and the item-code matches (MiscellaneousController.2-.8, .12).</summary>
+    /// <summary>The nesting lists, the nesting labels and the item-code matches (the nesting, label and list pieces of MiscellaneousController).</summary>
     [Collection("db")]
     public class NestingTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Industries_WebApi.Tests
 {
-    /// <summary>The scan controllers and the scan counts of MiscellaneousController.9.cs to .12.cs.</summary>
+    /// <summary>The scan controllers and the scan counts of MiscellaneousController.</summary>
     [Collection("db")]
     public class ScanTests
     {
