@@ -45,14 +45,14 @@ namespace Industries_WebApi.Controllers
                 using SqlDataReader reader = await cmd.ExecuteReaderAsync();
                 while (await reader.ReadAsync())
                 {
-                    NestingItemCodeList EQ = new NestingItemCodeList()
+                    NestingItemCodeList nestingItemCode = new NestingItemCodeList()
                     {
                         Itemcode = Convert.IsDBNull(reader["Itemcode"]) ? null : reader["Itemcode"].ToString(),
                         FinalQty = Convert.IsDBNull(reader["FinalQty"]) ? null : (int?)reader["FinalQty"]
                     };
 
 
-                    NestingItemCodeList.Add(EQ);
+                    NestingItemCodeList.Add(nestingItemCode);
 
                 }
 
@@ -88,8 +88,8 @@ namespace Industries_WebApi.Controllers
                 {
                     // Null RMCode values are kept as null entries, so the list can hold nulls and
                     // duplicates exactly as the procedure returns them.
-                    string sum = Convert.IsDBNull(reader["RMCode"]) ? null : reader["RMCode"].ToString();
-                    RMCode.Add(sum);
+                    string rmCode = Convert.IsDBNull(reader["RMCode"]) ? null : reader["RMCode"].ToString();
+                    RMCode.Add(rmCode);
                 }
 
                 return RMCode;
@@ -121,8 +121,8 @@ namespace Industries_WebApi.Controllers
                 {
                     // The size list is read from the column size1, so the procedure must keep that
                     // column name.
-                    string sum = Convert.IsDBNull(reader["size1"]) ? null : reader["size1"].ToString();
-                    RMSize.Add(sum);
+                    string rmSize = Convert.IsDBNull(reader["size1"]) ? null : reader["size1"].ToString();
+                    RMSize.Add(rmSize);
                 }
 
                 return RMSize;
@@ -152,8 +152,8 @@ namespace Industries_WebApi.Controllers
                 using SqlDataReader reader = await cmd.ExecuteReaderAsync();
                 while (await reader.ReadAsync())
                 {
-                    string sum = Convert.IsDBNull(reader["ItemcodeforLoading"]) ? null : reader["ItemcodeforLoading"].ToString();
-                    ItemCode.Add(sum);
+                    string itemcode = Convert.IsDBNull(reader["ItemcodeforLoading"]) ? null : reader["ItemcodeforLoading"].ToString();
+                    ItemCode.Add(itemcode);
                 }
 
                 return ItemCode;
@@ -188,8 +188,8 @@ namespace Industries_WebApi.Controllers
                 using SqlDataReader reader = await cmd.ExecuteReaderAsync();
                 while (await reader.ReadAsync())
                 {
-                    string sum = Convert.IsDBNull(reader["ItemcodeforLoading"]) ? null : reader["ItemcodeforLoading"].ToString();
-                    ItemCode.Add(sum);
+                    string itemcode = Convert.IsDBNull(reader["ItemcodeforLoading"]) ? null : reader["ItemcodeforLoading"].ToString();
+                    ItemCode.Add(itemcode);
                 }
 
                 return ItemCode;
@@ -217,17 +217,17 @@ namespace Industries_WebApi.Controllers
             cmd.Parameters.AddWithValue("@CustName", System.Data.SqlDbType.VarChar).Value = CustName;
 
             await cs.OpenAsync();
-            List<string> ItemCode = new List<string>();
+            List<string> shipToNames = new List<string>();
 
             using SqlDataReader reader = await cmd.ExecuteReaderAsync();
             while (await reader.ReadAsync())
             {
                 // Ship-to names come back in procedure order; a null name stays a null entry.
-                string sum = Convert.IsDBNull(reader["ShipToName"]) ? null : reader["ShipToName"].ToString();
-                ItemCode.Add(sum);
+                string shipToName = Convert.IsDBNull(reader["ShipToName"]) ? null : reader["ShipToName"].ToString();
+                shipToNames.Add(shipToName);
             }
 
-            return ItemCode;
+            return shipToNames;
         }
     }
 }

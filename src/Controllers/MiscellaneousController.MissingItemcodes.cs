@@ -32,7 +32,7 @@ namespace Industries_WebApi.Controllers
                 using SqlCommand cmdSelectCommand = new SqlCommand("dbo.spSelectMatchItemcodeListForCustomer", sqlConnection);
                 cmdSelectCommand.CommandType = CommandType.StoredProcedure;
                 cmdSelectCommand.Parameters.AddWithValue("@CustomerName", CustName);
-                List<string> customerList = new List<string>();
+                List<string> itemcodeList = new List<string>();
                 // Open the connection
                 await sqlConnection.OpenAsync();
                 // Execute the reader (it returns the selected data)
@@ -42,11 +42,11 @@ namespace Industries_WebApi.Controllers
                     while (await sqlDataReader.ReadAsync())
                     {
                         // Add the values on the list
-                        string custName = Convert.IsDBNull(sqlDataReader["itemcode"]) ? null : sqlDataReader["itemcode"].ToString();
-                        customerList.Add(custName);
+                        string itemcode = Convert.IsDBNull(sqlDataReader["itemcode"]) ? null : sqlDataReader["itemcode"].ToString();
+                        itemcodeList.Add(itemcode);
                     }
 
-                    return customerList;
+                    return itemcodeList;
                 }
             }
             catch (Exception ex)

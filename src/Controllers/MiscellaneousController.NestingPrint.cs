@@ -38,7 +38,7 @@ namespace Industries_WebApi.Controllers
                     myCommand.Parameters.AddWithValue("@NestingNum", NestingNum);
 
 
-                    List<NestingPrintDetails> nuCExcel = new List<NestingPrintDetails>();
+                    List<NestingPrintDetails> nestingPrintList = new List<NestingPrintDetails>();
                     // The connection is opened inside the using blocks, so it is closed even when
                     // the reader or the QR step throws.
                     await myConnection.OpenAsync();
@@ -108,11 +108,11 @@ namespace Industries_WebApi.Controllers
                             objPrint.base64Str = "data:image/png;base64,"+Convert.ToBase64String(barcodeImage);
 
                             
-                            nuCExcel.Add(objPrint);
+                            nestingPrintList.Add(objPrint);
                         }
                     }
 
-                    return generateQRData(nuCExcel);
+                    return generateQRData(nestingPrintList);
                 }
             }
             catch (Exception e)
@@ -143,7 +143,7 @@ namespace Industries_WebApi.Controllers
                     myCommand.Parameters.AddWithValue("@Loadday", Paramday);
                     myCommand.Parameters.AddWithValue("@RMSize", RMSize);
 
-                    List<string> nuCExcel = new List<string>();
+                    List<string> rmCodeList = new List<string>();
  
                     await myConnection.OpenAsync();
 
@@ -155,12 +155,12 @@ namespace Industries_WebApi.Controllers
                             // A null RMCode is still added, so the list can hold null entries.
                             // When no rows match, an empty list is returned rather than an error.
                             var RMCode = Convert.IsDBNull(dataReader["RMCode"]) ? null : dataReader["RMCode"].ToString();
-                            nuCExcel.Add(RMCode);
+                            rmCodeList.Add(RMCode);
                         }
                     }
 
         
-                    return nuCExcel;
+                    return rmCodeList;
                 }
             }
             catch (Exception e)

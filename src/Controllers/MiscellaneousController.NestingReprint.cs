@@ -140,8 +140,7 @@ namespace Industries_WebApi.Controllers
                             // plus the quiet zone gives an image several hundred pixels square.
                             // Lowering this shrinks the base64 string in every record.
                             using Bitmap qrCodeImage = qrCode.GetGraphic(20);
-                            Bitmap btm = qrCodeImage;
-                            byte[] b = BitmapToBytesCode(btm);
+                            byte[] b = BitmapToBytesCode(qrCodeImage);
 
                             // The data URI prefix lets a browser use base64Str directly as an
                             // image source; the bytes come from BitmapToBytesCode, so the declared

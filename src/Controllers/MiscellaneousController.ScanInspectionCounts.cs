@@ -62,9 +62,9 @@ namespace Industries_WebApi.Controllers
                             // A NULL TotalCount is added as a null entry, not skipped, so the list
                             // keeps one entry per row returned by the procedure; callers must
                             // allow null elements.
-                            var ProductionTemparature = Convert.IsDBNull(dr["TotalCount"]) ? null : dr["TotalCount"].ToString();
+                            var value = Convert.IsDBNull(dr["TotalCount"]) ? null : dr["TotalCount"].ToString();
 
-                            obj.Add(ProductionTemparature);
+                            obj.Add(value);
                         }
                         return obj;
                     }
@@ -73,7 +73,7 @@ namespace Industries_WebApi.Controllers
             catch (Exception ex)
             {
                 // The message says "creating record" even though this endpoint only reads.
-                return StatusCode(500, $"Error creating record");
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -103,8 +103,8 @@ namespace Industries_WebApi.Controllers
                             // The Display column is passed through as text, so a caller sees
                             // whatever string the procedure formats and a NULL becomes a null
                             // entry.
-                            var ProductionTemparature = Convert.IsDBNull(dr["Display"]) ? null : dr["Display"].ToString();
-                            obj.Add(ProductionTemparature);
+                            var value = Convert.IsDBNull(dr["Display"]) ? null : dr["Display"].ToString();
+                            obj.Add(value);
                         }
                         return obj;
                     }
@@ -112,7 +112,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, $"Error creating record");
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -142,9 +142,9 @@ namespace Industries_WebApi.Controllers
                     {
                         while (await dr.ReadAsync())
                         {
-                            var ProductionTemparature = Convert.IsDBNull(dr["TotalCount"]) ? null : dr["TotalCount"].ToString();
+                            var value = Convert.IsDBNull(dr["TotalCount"]) ? null : dr["TotalCount"].ToString();
 
-                            obj.Add(ProductionTemparature);
+                            obj.Add(value);
                         }
                         return obj;
                     }
@@ -152,7 +152,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, $"Error creating record");
+                return StatusCode(500, "Error creating record");
             }
         }
 
@@ -184,8 +184,8 @@ namespace Industries_WebApi.Controllers
                             // Receivedqty is turned into a string with the server's current
                             // culture, so a decimal quantity may use a comma or a dot depending on
                             // where the service runs.
-                            var ProductionTemparature = Convert.IsDBNull(dr["Receivedqty"]) ? null : dr["Receivedqty"].ToString();
-                            obj.Add(ProductionTemparature);
+                            var value = Convert.IsDBNull(dr["Receivedqty"]) ? null : dr["Receivedqty"].ToString();
+                            obj.Add(value);
                         }
                         return obj;
                     }
@@ -193,7 +193,7 @@ namespace Industries_WebApi.Controllers
             }
             catch (Exception ex)
             {
-                return StatusCode(500, $"Error creating record");
+                return StatusCode(500, "Error creating record");
             }
         }
     }

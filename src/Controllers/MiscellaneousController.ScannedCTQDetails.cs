@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Data.SqlClient;
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Threading.Tasks;
 
 namespace Industries_WebApi.Controllers
@@ -131,7 +130,7 @@ namespace Industries_WebApi.Controllers
                 // the fixed text alone. The catch ends
                 // the method, so the connection's using declaration still disposes it on this
                 // path.
-                return StatusCode((int)HttpStatusCode.InternalServerError, "Error creating record");
+                return StatusCode(StatusCodes.Status500InternalServerError, "Error creating record");
             }
 
         }

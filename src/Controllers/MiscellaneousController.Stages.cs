@@ -44,7 +44,7 @@ namespace Industries_WebApi.Controllers
                         // Unlike the text columns, Qty is unboxed with a direct cast, so the
                         // column must come back as a SQL int; a bigint or decimal column throws
                         // InvalidCastException, which ends in the 500 response below.
-                        OtherthanLaserData.Qty = Convert.IsDBNull(oReader["Qty"]) ? (int?)null : (int)oReader["Qty"];
+                        OtherthanLaserData.Qty = Convert.IsDBNull(oReader["Qty"]) ? null : (int?)oReader["Qty"];
                         OtherthanLaserData.BatchOrIndividual = Convert.IsDBNull(oReader["BatchOrIndividual"]) ? null : oReader["BatchOrIndividual"].ToString();
                         OtherthanLaserData.customername = Convert.IsDBNull(oReader["customername"]) ? null : oReader["customername"].ToString();
                         OtherthanLaserData.Process1 = Convert.IsDBNull(oReader["Process1"]) ? null : oReader["Process1"].ToString();
@@ -66,7 +66,7 @@ namespace Industries_WebApi.Controllers
                     }
                     // The list is fully built before returning, so the connection is closed by the
                     // using blocks before serialization starts.
-                    return new ActionResult<IEnumerable<OtherthanLaserList>>(list);
+                    return list;
                 }
             }
             catch (Exception ex)

@@ -47,7 +47,7 @@ namespace Industries_WebApi.Controllers
                             // Each column is read by name, so a stored procedure that leaves out
                             // or renames any of these thirty-six columns makes the indexer throw
                             // IndexOutOfRangeException for the whole request, not just one row.
-                            Trackreport ring = new Trackreport()
+                            Trackreport trackreport = new Trackreport()
                             {
                                 Itemcode = Convert.IsDBNull(reader["Itemcode"]) ? null : reader["Itemcode"].ToString(),
                                 description = Convert.IsDBNull(reader["description"]) ? null : reader["description"].ToString(),
@@ -87,7 +87,7 @@ namespace Industries_WebApi.Controllers
                                 color15 = Convert.IsDBNull(reader["color15"]) ? null : reader["color15"].ToString(),
 
                             };
-                            data.Add(ring);
+                            data.Add(trackreport);
                         }
                         // Returning inside the using blocks still disposes the reader, command and
                         // connection before the response is written.
@@ -130,8 +130,8 @@ namespace Industries_WebApi.Controllers
 
                             // ToString uses the current culture, which only matters if the column
                             // is not an integer type.
-                            var ts7 = Convert.IsDBNull(reader["TotalCount"]) ? null : reader["TotalCount"].ToString();
-                            data.Add(ts7);
+                            var totalCount = Convert.IsDBNull(reader["TotalCount"]) ? null : reader["TotalCount"].ToString();
+                            data.Add(totalCount);
                         }
                         return data;
                     }
@@ -165,12 +165,12 @@ namespace Industries_WebApi.Controllers
                     {
                         while (await reader.ReadAsync())
                         {
-                            ScannedCTQDetails ring = new ScannedCTQDetails()
+                            ScannedCTQDetails scannedCTQDetail = new ScannedCTQDetails()
                             {
                                 Loadday = Convert.IsDBNull(reader["Loadday"]) ? null : reader["Loadday"].ToString(),
                                 Loadcheckbatchno = Convert.IsDBNull(reader["Loadcheckbatchno"]) ? null : reader["Loadcheckbatchno"].ToString()
                             };
-                            data.Add(ring);
+                            data.Add(scannedCTQDetail);
                         }
                         return data;
                     }

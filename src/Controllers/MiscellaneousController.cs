@@ -26,8 +26,8 @@ namespace Industries_WebApi.Controllers
         {
             _context = context;
             _config = configuration;
-            // The connection string is read once per controller instance and used only by
-            // ReadStringListAsync.
+            // The connection string is read once per controller instance and used by
+            // ReadStringListAsync and by the stored-procedure actions of the other pieces.
             _connectionString = configuration.GetConnectionString("IndustriesDBConnection");
         }
 
