@@ -51,7 +51,7 @@ namespace Industries_WebApi.Controllers
                     command.Parameters.AddWithValue("@Loadday", Loadday);
                     command.Parameters.AddWithValue("@Itemcode", Itemcode);
                     command.Parameters.AddWithValue("@Process", Process);
-                    List<string> obj = new List<string>();
+                    List<string> values = new List<string>();
                     await connection.OpenAsync();
                     using SqlDataReader dr = await command.ExecuteReaderAsync();
                     {
@@ -64,9 +64,9 @@ namespace Industries_WebApi.Controllers
                             // allow null elements.
                             var value = Convert.IsDBNull(dr["TotalCount"]) ? null : dr["TotalCount"].ToString();
 
-                            obj.Add(value);
+                            values.Add(value);
                         }
-                        return obj;
+                        return values;
                     }
                 }
             }
@@ -94,7 +94,7 @@ namespace Industries_WebApi.Controllers
                     command.Parameters.AddWithValue("@Loadday", Loadday);
                     command.Parameters.AddWithValue("@Itemcode", Itemcode);
                     command.Parameters.AddWithValue("@Process", Process);
-                    List<string> obj = new List<string>();
+                    List<string> values = new List<string>();
                     await connection.OpenAsync();
                     using SqlDataReader dr = await command.ExecuteReaderAsync();
                     {
@@ -104,9 +104,9 @@ namespace Industries_WebApi.Controllers
                             // whatever string the procedure formats and a NULL becomes a null
                             // entry.
                             var value = Convert.IsDBNull(dr["Display"]) ? null : dr["Display"].ToString();
-                            obj.Add(value);
+                            values.Add(value);
                         }
-                        return obj;
+                        return values;
                     }
                 }
             }
@@ -136,7 +136,7 @@ namespace Industries_WebApi.Controllers
                     command.Parameters.AddWithValue("@Loadday", Loadday);
                     command.Parameters.AddWithValue("@Itemcode", Itemcode);
                     command.Parameters.AddWithValue("@Process", Process);
-                    List<string> obj = new List<string>();
+                    List<string> values = new List<string>();
                     await connection.OpenAsync();
                     using SqlDataReader dr = await command.ExecuteReaderAsync();
                     {
@@ -144,9 +144,9 @@ namespace Industries_WebApi.Controllers
                         {
                             var value = Convert.IsDBNull(dr["TotalCount"]) ? null : dr["TotalCount"].ToString();
 
-                            obj.Add(value);
+                            values.Add(value);
                         }
-                        return obj;
+                        return values;
                     }
                 }
             }
@@ -175,7 +175,7 @@ namespace Industries_WebApi.Controllers
                     command.Parameters.AddWithValue("@Loadday", Loadday);
                     command.Parameters.AddWithValue("@Itemcode", Itemcode);
                     command.Parameters.AddWithValue("@Process", Process);
-                    List<string> obj = new List<string>();
+                    List<string> values = new List<string>();
                     await connection.OpenAsync();
                     using SqlDataReader dr = await command.ExecuteReaderAsync();
                     {
@@ -185,9 +185,9 @@ namespace Industries_WebApi.Controllers
                             // culture, so a decimal quantity may use a comma or a dot depending on
                             // where the service runs.
                             var value = Convert.IsDBNull(dr["Receivedqty"]) ? null : dr["Receivedqty"].ToString();
-                            obj.Add(value);
+                            values.Add(value);
                         }
-                        return obj;
+                        return values;
                     }
                 }
             }
