@@ -78,9 +78,9 @@ namespace Industries_WebApi.Controllers
 
                 _Componentmasterlist.Add(_Componentmaster);
 
-                string xml = Newtonsoft.Json.JsonConvert.SerializeObject(_Componentmasterlist);
+                string json = Newtonsoft.Json.JsonConvert.SerializeObject(_Componentmasterlist);
 
-                DataTable dt = (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(xml, (typeof(DataTable)));
+                DataTable dt = (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(json, (typeof(DataTable)));
 
                 var param = new SqlParameter()
                 {
@@ -109,9 +109,9 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
-                string xml = Newtonsoft.Json.JsonConvert.SerializeObject(_Componentmasterlist);
+                string json = Newtonsoft.Json.JsonConvert.SerializeObject(_Componentmasterlist);
 
-                DataTable dt = (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(xml, (typeof(DataTable)));
+                DataTable dt = (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(json, (typeof(DataTable)));
 
                 var param = new SqlParameter()
                {
@@ -140,9 +140,9 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
-                string xml = Newtonsoft.Json.JsonConvert.SerializeObject(_Componentmasterlist);
+                string json = Newtonsoft.Json.JsonConvert.SerializeObject(_Componentmasterlist);
 
-                DataTable dt = (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(xml, (typeof(DataTable)));
+                DataTable dt = (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(json, (typeof(DataTable)));
 
                 var param = new SqlParameter()
                 {

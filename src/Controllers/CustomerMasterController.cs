@@ -87,8 +87,8 @@ namespace Industries_WebApi.Controllers
                     Value = dt,
                     TypeName = "dbo.typeCustomerMaster"
                 };
-                List<CustomerMaster> Automastermain = await _context.CustomerMasters.FromSqlRaw("exec dbo.spUpdateCustomerMaster @typCustomerMaster", param).ToListAsync();
-                return Automastermain;
+                List<CustomerMaster> _Customermastermain = await _context.CustomerMasters.FromSqlRaw("exec dbo.spUpdateCustomerMaster @typCustomerMaster", param).ToListAsync();
+                return _Customermastermain;
             }
             catch (Exception error)
             {
@@ -98,7 +98,7 @@ namespace Industries_WebApi.Controllers
 
         // PUT: api/CustomerMaster/
         [HttpPut]
-        public async Task<ActionResult<IEnumerable<CustomerMaster>>> PutComponentMaster([FromBody] List<CustomerMaster> _Customermasterlist)
+        public async Task<ActionResult<IEnumerable<CustomerMaster>>> PutCustomerMaster([FromBody] List<CustomerMaster> _Customermasterlist)
         {
             try
             {

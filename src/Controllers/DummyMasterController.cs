@@ -141,7 +141,7 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
-                int _DummyMaster = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeleteDummyMaster");
+                int result = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeleteDummyMaster");
                 return Content("Success");
             }
             catch (Exception)

@@ -27,8 +27,8 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
-                List<IndividualBatch> _a = await _context.IndividualBatches.FromSqlRaw("exec dbo.spSelectIndividualBatch").ToListAsync();
-                return _a;
+                List<IndividualBatch> individualBatches = await _context.IndividualBatches.FromSqlRaw("exec dbo.spSelectIndividualBatch").ToListAsync();
+                return individualBatches;
             }
             catch (Exception)
             {
@@ -39,10 +39,10 @@ namespace Industries_WebApi.Controllers
         [HttpGet("{Itemcode}")]
         public async Task<ActionResult<IEnumerable<IndividualBatch>>> GetIndividualBatch(string Itemcode)
         {
-            List<IndividualBatch> _a = await _context.IndividualBatches.Where(e => e.Partnumber == Itemcode).ToListAsync();
-            if (_a == null)
+            List<IndividualBatch> individualBatches = await _context.IndividualBatches.Where(e => e.Partnumber == Itemcode).ToListAsync();
+            if (individualBatches == null)
                 throw new Exception("Record Not found");
-            return _a;
+            return individualBatches;
         }
 
         [HttpPost]
@@ -59,11 +59,11 @@ namespace Industries_WebApi.Controllers
                     TypeName = "dbo.typeIndividualBatch"
                 };
 
-                List<IndividualBatch> _a = await _context.IndividualBatches
+                List<IndividualBatch> individualBatches = await _context.IndividualBatches
                 .FromSqlRaw("exec dbo.spInsertIndividualBatch @typIndividualBatch",
                 parameter).ToListAsync();
 
-                return _a;
+                return individualBatches;
             }
             catch (Exception)
             {
@@ -84,10 +84,10 @@ namespace Industries_WebApi.Controllers
                     TypeName = "dbo.typeIndividualBatch"
                 };
 
-                List<IndividualBatch> _a = await _context.IndividualBatches
+                List<IndividualBatch> individualBatches = await _context.IndividualBatches
                 .FromSqlRaw("exec dbo.spUpdateIndividualBatch @typIndividualBatch",
                 parameter).ToListAsync();
-                return _a;
+                return individualBatches;
             }
             catch (Exception)
             {

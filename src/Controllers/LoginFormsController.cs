@@ -96,7 +96,7 @@ namespace Industries_WebApi.Controllers
             try
             {
              
-                int LoginForms = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeleteLoginForms");
+                int result = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeleteLoginForms");
                 return Content("Success");
             }
             catch (Exception ex)

@@ -50,7 +50,7 @@ namespace Industries_WebApi.Controllers
                 cmd.Parameters.AddWithValue("@Month", Month);
                 cmd.Parameters.AddWithValue("@Year", Year);
                 // An empty result set still returns 200 with an empty list, not 404.
-                List<string> veh = new List<string>();
+                List<string> loadDays = new List<string>();
                 await conn.OpenAsync();
 
                 using SqlDataReader reader = await cmd.ExecuteReaderAsync();
@@ -61,11 +61,11 @@ namespace Industries_WebApi.Controllers
 
                     // A NULL LoadDay is still added to the list as a null entry rather than being
                     // skipped, so the caller may receive null items.
-                    string VehicleDetailId = Convert.IsDBNull(reader["LoadDay"]) ? null : reader["LoadDay"].ToString();
-                    veh.Add(VehicleDetailId);
+                    string loadDay = Convert.IsDBNull(reader["LoadDay"]) ? null : reader["LoadDay"].ToString();
+                    loadDays.Add(loadDay);
 
                 }
-                return veh;
+                return loadDays;
             }
             catch (Exception ex)
             {

@@ -171,7 +171,7 @@ namespace Industries_WebApi.Controllers
             try
             {
 
-                var rowsAffected = await _context.Database.ExecuteSqlRawAsync($"exec dbo.spDeleteMRPMaster");
+                var rowsAffected = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeleteMRPMaster");
 
                 return Content("Success");
             }

@@ -30,7 +30,7 @@ namespace Industries_WebApi.Controllers
         {
             try
             {
-                List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw($"exec dbo.spSelectPOItemCodeMatch").ToListAsync();
+                List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw("exec dbo.spSelectPOItemCodeMatch").ToListAsync();
                 return PoitemCodeMatch;
             }
             catch (Exception)
@@ -80,19 +80,18 @@ namespace Industries_WebApi.Controllers
                     return NotFound();
                 }
 
-                List<PoitemCodeMatch> overRideGenConstList = new List<PoitemCodeMatch>();
-                overRideGenConstList.Add(_PoitemCodeMatch);
-                var cs = JsonConvert.SerializeObject(overRideGenConstList);
-                DataTable table = new DataTable();
+                List<PoitemCodeMatch> poItemCodeMatchList = new List<PoitemCodeMatch>();
+                poItemCodeMatchList.Add(_PoitemCodeMatch);
+                var json = JsonConvert.SerializeObject(poItemCodeMatchList);
                 // Serializing to JSON and reading it back as a DataTable gives one column per
                 // property, in property order. Table-valued parameters are matched to
                 // dbo.typePOItemCodeMatch by column position, so the PoitemCodeMatch properties
                 // must stay in the same order as that type.
-                table = (DataTable)JsonConvert.DeserializeObject(cs, (typeof(DataTable)));
+                DataTable table = (DataTable)JsonConvert.DeserializeObject(json, (typeof(DataTable)));
 
                 // The parameter name must match the placeholder in the exec text, and TypeName
                 // must name the table type the procedure declares.
-                SqlParameter teamListParameter = new SqlParameter
+                SqlParameter tableParameter = new SqlParameter
                 {
                     ParameterName = "@typPOItemCodeMatch",
                     SqlDbType = System.Data.SqlDbType.Structured,
@@ -103,7 +102,7 @@ namespace Industries_WebApi.Controllers
                 // FromSqlRaw maps the procedure's result set onto PoitemCodeMatch, so the
                 // procedure must return rows with the entity's columns. Those rows become the
                 // response body.
-                List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw($"exec dbo.spUpdatePOItemCodeMatch @typPOItemCodeMatch", teamListParameter).ToListAsync();
+                List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw("exec dbo.spUpdatePOItemCodeMatch @typPOItemCodeMatch", tableParameter).ToListAsync();
                 return PoitemCodeMatch;
             }
             catch (Exception)
@@ -118,11 +117,10 @@ namespace Industries_WebApi.Controllers
             {
             // Every element of the list goes into one table-valued parameter, so the whole batch
             // is handled by a single procedure call.
-            var cs = JsonConvert.SerializeObject(_PoitemCodeMatch);
-            DataTable table = new DataTable();
-            table = (DataTable)JsonConvert.DeserializeObject(cs, (typeof(DataTable)));
+            var json = JsonConvert.SerializeObject(_PoitemCodeMatch);
+            DataTable table = (DataTable)JsonConvert.DeserializeObject(json, (typeof(DataTable)));
 
-            SqlParameter teamListParameter = new SqlParameter
+            SqlParameter tableParameter = new SqlParameter
             {
                 ParameterName = "@typPOItemCodeMatch",
                 SqlDbType = System.Data.SqlDbType.Structured,
@@ -130,7 +128,7 @@ namespace Industries_WebApi.Controllers
                 Value = table,
                 TypeName = "dbo.typePOItemCodeMatch"
             };
-            List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw($"exec dbo.spUpdatePOItemCodeMatch @typPOItemCodeMatch", teamListParameter).ToListAsync();
+            List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw("exec dbo.spUpdatePOItemCodeMatch @typPOItemCodeMatch", tableParameter).ToListAsync();
                 return PoitemCodeMatch;
             }
             catch (Exception)
@@ -146,11 +144,10 @@ namespace Industries_WebApi.Controllers
             {
             // Uses the same list-to-DataTable conversion as the updates. The same column-order
             // rule against dbo.typePOItemCodeMatch applies.
-            var cs = JsonConvert.SerializeObject(_PoitemCodeMatch);
-            DataTable table = new DataTable();
-            table = (DataTable)JsonConvert.DeserializeObject(cs, (typeof(DataTable)));
+            var json = JsonConvert.SerializeObject(_PoitemCodeMatch);
+            DataTable table = (DataTable)JsonConvert.DeserializeObject(json, (typeof(DataTable)));
 
-            SqlParameter teamListParameter = new SqlParameter
+            SqlParameter tableParameter = new SqlParameter
             {
                 ParameterName = "@typPOItemCodeMatch",
                 SqlDbType = System.Data.SqlDbType.Structured,
@@ -158,7 +155,7 @@ namespace Industries_WebApi.Controllers
                 Value = table,
                 TypeName = "dbo.typePOItemCodeMatch"
             };
-            List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw($"exec dbo.spInsertPOItemCodeMatch @typPOItemCodeMatch", teamListParameter).ToListAsync();
+            List<PoitemCodeMatch> PoitemCodeMatch = await _context.PoitemCodeMatches.FromSqlRaw("exec dbo.spInsertPOItemCodeMatch @typPOItemCodeMatch", tableParameter).ToListAsync();
                 return PoitemCodeMatch;
             }
             catch (Exception)
@@ -174,7 +171,7 @@ namespace Industries_WebApi.Controllers
             try
             {
             // The exec text passes no arguments, so this call takes no filter from the request.
-            int i = await _context.Database.ExecuteSqlRawAsync($"exec dbo.spDeletePOItemCodeMatch");
+            int i = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeletePOItemCodeMatch");
                 return Content("Success");
             }
             catch (Exception)

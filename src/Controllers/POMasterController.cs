@@ -56,13 +56,13 @@ namespace Industries_WebApi.Controllers
             {
                 var serializePOmaster = JsonConvert.SerializeObject(_pomasterlist);
                 var dstblPOmaster = (DataTable)JsonConvert.DeserializeObject(serializePOmaster, typeof(DataTable));
-                SqlParameter tvparqdod = new SqlParameter("@typPOMaster", SqlDbType.Structured)
+                SqlParameter tvparas = new SqlParameter("@typPOMaster", SqlDbType.Structured)
                 {
                     Direction = System.Data.ParameterDirection.Input,
                     Value = dstblPOmaster,
                     TypeName = "dbo.typePOMaster"
                 };
-                var _list = await _context.Pomasters.FromSqlRaw("exec dbo.spInsertPOMaster @typPOMaster", tvparqdod).ToListAsync();
+                var _list = await _context.Pomasters.FromSqlRaw("exec dbo.spInsertPOMaster @typPOMaster", tvparas).ToListAsync();
                 return _list;
             }
             catch (Exception ex)

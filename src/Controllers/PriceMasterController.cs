@@ -28,7 +28,7 @@ namespace Industries_WebApi.Controllers
             try
             {
                 List<PriceMaster> _PriceMaster = await _context.PriceMasters
-                 .FromSqlRaw<PriceMaster>($"exec dbo.spSelectPriceMaster").ToListAsync();
+                 .FromSqlRaw("exec dbo.spSelectPriceMaster").ToListAsync();
 
                 return _PriceMaster;
             }
@@ -77,7 +77,7 @@ namespace Industries_WebApi.Controllers
                 param.Direction = ParameterDirection.Input;
                 param.Value = dataTable;
                 param.TypeName = "dbo.typePriceMaster";
-                List<PriceMaster> items = await _context.PriceMasters.FromSqlRaw<PriceMaster>($"exec dbo.spInsertPriceMaster @typPriceMaster", param).ToListAsync();
+                List<PriceMaster> items = await _context.PriceMasters.FromSqlRaw("exec dbo.spInsertPriceMaster @typPriceMaster", param).ToListAsync();
 
                 return items;
             }
@@ -113,7 +113,7 @@ namespace Industries_WebApi.Controllers
                 param1.Direction = ParameterDirection.Input;
                 param1.Value = dataTable;
                 param1.TypeName = "dbo.typePriceMaster";
-                List<PriceMaster> items = await _context.PriceMasters.FromSqlRaw<PriceMaster>($"exec dbo.spUpdatePriceMaster @typPriceMaster", param1).ToListAsync();
+                List<PriceMaster> items = await _context.PriceMasters.FromSqlRaw("exec dbo.spUpdatePriceMaster @typPriceMaster", param1).ToListAsync();
 
                 return items;
             }
@@ -131,12 +131,12 @@ namespace Industries_WebApi.Controllers
                 string jsonResult;
                 jsonResult = JsonConvert.SerializeObject(_PriceMasterlist);
                 var dataTable = (DataTable)JsonConvert.DeserializeObject(jsonResult, (typeof(DataTable)));
-                SqlParameter param11 = new SqlParameter("@typPriceMaster", SqlDbType.Structured);
-                param11.Direction = ParameterDirection.Input;
-                param11.Value = dataTable;
-                param11.TypeName = "dbo.typePriceMaster";
+                SqlParameter param = new SqlParameter("@typPriceMaster", SqlDbType.Structured);
+                param.Direction = ParameterDirection.Input;
+                param.Value = dataTable;
+                param.TypeName = "dbo.typePriceMaster";
 
-                List<PriceMaster> items = await _context.PriceMasters.FromSqlRaw<PriceMaster>($"exec dbo.spUpdatePriceMaster @typPriceMaster", param11).ToListAsync();
+                List<PriceMaster> items = await _context.PriceMasters.FromSqlRaw("exec dbo.spUpdatePriceMaster @typPriceMaster", param).ToListAsync();
 
                 return items;
             }
@@ -152,7 +152,7 @@ namespace Industries_WebApi.Controllers
             try
             {
 
-                var affected = await _context.Database.ExecuteSqlRawAsync($"exec dbo.spDeletePriceMaster");
+                var affected = await _context.Database.ExecuteSqlRawAsync("exec dbo.spDeletePriceMaster");
 
                 return Content("Success");
             }

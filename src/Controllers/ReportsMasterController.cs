@@ -23,7 +23,7 @@ namespace Industries_WebApi.Controllers
     {
         private readonly IndustriesDBContext _context;
         /// <summary>
-        /// This can be null when the "IndexiesDBConnection" entry is absent from configuration.
+        /// This can be null when the "IndustriesDBConnection" entry is absent from configuration.
         /// Construction still succeeds, and the first OpenAsync then throws, so every action
         /// answers 500.
         /// </summary>

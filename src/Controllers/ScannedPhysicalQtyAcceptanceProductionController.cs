@@ -31,7 +31,7 @@ namespace Industries_WebApi.Controllers
                 // The stored procedure's result columns must map onto the
                 // ScannedPhysicalQtyAcceptanceProduction entity for FromSqlRaw to materialize
                 // them.
-                List<ScannedPhysicalQtyAcceptanceProduction> _ScannedPhysicalQtyAcceptanceProduction = await RelationalQueryableExtensions.FromSqlRaw(_context.ScannedPhysicalQtyAcceptanceProductions, "exec dbo.spSelectScannedPhysicalQtyAcceptanceProduction").ToListAsync();
+                List<ScannedPhysicalQtyAcceptanceProduction> _ScannedPhysicalQtyAcceptanceProduction = await _context.ScannedPhysicalQtyAcceptanceProductions.FromSqlRaw("exec dbo.spSelectScannedPhysicalQtyAcceptanceProduction").ToListAsync();
                 return _ScannedPhysicalQtyAcceptanceProduction;
             }
             catch (Exception ex)
@@ -57,7 +57,7 @@ namespace Industries_WebApi.Controllers
         public async Task<ActionResult<IEnumerable<ScannedPhysicalQtyAcceptanceProduction>>> GetScannedPhysicalQtyAcceptanceProductionWithLoadDay(string Loadday)
         {
             // This has no try/catch, so any database error escapes the action instead of producing
-            // the 500 body with the error text.
+            // the 500 body.
             List<ScannedPhysicalQtyAcceptanceProduction> _ScannedPhysicalQtyAcceptanceProduction = await _context.ScannedPhysicalQtyAcceptanceProductions.Where(e => e.LoadDay == Loadday).ToListAsync();
             if (_ScannedPhysicalQtyAcceptanceProduction == null)
             {

@@ -88,7 +88,7 @@ namespace Industries_WebApi.Controllers
                     // AddWithValue with a DataTable makes a table-valued parameter, so the whole
                     // batch reaches the procedure in one call.
                     cmd.Parameters.AddWithValue("@typScannedRecords", ScannedRecords);
-                    List<String> outout = new List<string>();
+                    List<String> results = new List<string>();
                     await sqlConnection1.OpenAsync();
 
                     using (Microsoft.Data.SqlClient.SqlDataReader reader = await cmd.ExecuteReaderAsync())
@@ -98,9 +98,9 @@ namespace Industries_WebApi.Controllers
                             // column; a database null becomes a null entry rather than the string
                             // form of DBNull.
                             var value = Convert.IsDBNull(reader["Result"]) ? null : reader["Result"].ToString();
-                            outout.Add(value);
+                            results.Add(value);
                         }
-                    return outout;
+                    return results;
                 }
             }
             catch (Exception)
