@@ -25,12 +25,13 @@ namespace Industries_WebApi.Models
         }
 
         /// <summary>
-        /// Each DbSet maps one table; the sets are virtual so a derived context or test double can
+        /// Each DbSet maps one table, except the keyless result sets set up with ToView(null), which
+        /// only FromSqlRaw fills; the sets are virtual so a derived context or test double can
         /// override them.
         /// </summary>
         public virtual DbSet<AssemblyMaster> AssemblyMasters { get; set; }
         /// <summary>
-        /// Master tables are paired with a matching History table, and both sets must be kept when
+        /// Most master tables are paired with a matching History table, and both sets must be kept when
         /// a master entity is added or renamed.
         /// </summary>
         public virtual DbSet<AssemblyMasterHistory> AssemblyMasterHistories { get; set; }
@@ -65,8 +66,8 @@ namespace Industries_WebApi.Models
         public virtual DbSet<MissingItemcodeinAssemblyMaster> MissingItemcodeinAssemblyMasters { get; set; }
         public virtual DbSet<MissingItemcodeinComponentMaster> MissingItemcodeinComponentMasters { get; set; }
         /// <summary>
-        /// The Mrp-prefixed report sets parallel the Consolidated report sets one for one, so a
-        /// change to one report shape usually needs the matching change on its counterpart.
+        /// The Mrp-prefixed report sets mostly parallel the Consolidated report sets, so a change to
+        /// one report shape usually needs the matching change on its counterpart.
         /// </summary>
         public virtual DbSet<MrpconsolidatedBoughtOutReport> MrpconsolidatedBoughtOutReports { get; set; }
         public virtual DbSet<MrpconsolidatedComponentList> MrpconsolidatedComponentLists { get; set; }
@@ -234,7 +235,7 @@ namespace Industries_WebApi.Models
         }
 
         /// <summary>
-        /// For an entity that only given SQL fills: the properties no query of it returns are not
+        /// For an entity that only FromSqlRaw fills: the properties no query of it returns are not
         /// mapped.
         /// </summary>
         private static void IgnoreAllBut<T>(Microsoft.EntityFrameworkCore.Metadata.Builders.EntityTypeBuilder<T> entity, params string[] returned) where T : class

@@ -20,7 +20,7 @@ namespace Industries_WebApi.Models
         public string PoscanedImage { get; set; }
         public string Hsncode { get; set; }
         /// <summary>
-        /// Column order differs slightly from Pomaster; copying must map by name.
+        /// The columns follow Pomaster's, in the same order, after PomasterIdentity.
         /// </summary>
         public string SalesOrderNumber { get; set; }
         public string Poitemcode { get; set; }

@@ -5,7 +5,7 @@ using System;
 namespace Industries_WebApi.Models
 {
     /// <summary>
-    /// TableType is the non-nullable key, so each type holds one current scrap setting.
+    /// TableType is non-nullable, and each type is meant to hold one current scrap setting.
     /// </summary>
     public class TableMaster
     {
