@@ -49,7 +49,7 @@ namespace Industries_WebApi
 
             // The name must exist under ConnectionStrings in configuration. The context and its
             // options are both scoped, giving one instance per request.
-            services.AddDbContext<Models.IndustriesDBContext>(item=>item.UseSqlServer(Configuration.GetConnectionString("IndustriesDBConnection")),ServiceLifetime.Scoped,ServiceLifetime.Scoped);
+            services.AddDbContext<Models.IndustriesDBContext>(options=>options.UseSqlServer(Configuration.GetConnectionString("IndustriesDBConnection")),ServiceLifetime.Scoped,ServiceLifetime.Scoped);
         }
 
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.

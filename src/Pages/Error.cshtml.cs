@@ -5,8 +5,8 @@ namespace Industries_WebApi.Pages
 
 {
     /// <summary>
-    /// Antiforgery is skipped and caching is disabled, so every error response shows its own
-    /// request id.
+    /// Antiforgery is skipped so a failed POST re-run here still renders, and caching is disabled
+    /// so every error response shows its own request id.
     /// </summary>
     [IgnoreAntiforgeryToken]
     [ResponseCache(Duration = 0, Location = ResponseCacheLocation.None, NoStore = true)]
