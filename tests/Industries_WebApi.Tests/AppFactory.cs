@@ -80,11 +80,14 @@ namespace Industries_WebApi.Tests
 
         public async Task<JToken> Get(string url) => await Read(await CreateClient().GetAsync(url));
 
-        public async Task<JToken> Send(HttpMethod method, string url, object body) =>
-            await Read(await CreateClient().SendAsync(new HttpRequestMessage(method, url)
+        public async Task<JToken> Send(HttpMethod method, string url, object body) => await Read(await Call(method, url, body));
+
+        // The response as it comes, whatever its status.
+        public async Task<HttpResponseMessage> Call(HttpMethod method, string url, object body) =>
+            await CreateClient().SendAsync(new HttpRequestMessage(method, url)
             {
                 Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")
-            }));
+            });
 
         private static async Task<JToken> Read(HttpResponseMessage response)
         {

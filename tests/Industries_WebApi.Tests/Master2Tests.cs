@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Xunit;
@@ -114,7 +113,7 @@ namespace Industries_WebApi.Tests
                 new { Username = "Asha", LoginId = "asha", Department = "Stores", Password = "pw1", LiveorRetired = "L" },
                 new { Username = "Ravi", LoginId = "ravi", Department = "QA", Password = "pw2", LiveorRetired = "R" },
             });
-            var response = await Call(HttpMethod.Post, "/api/LoginMaster/Login", JsonConvert.SerializeObject(new { LoginId = loginId, Password = password }));
+            var response = await _app.Call(HttpMethod.Post, "/api/LoginMaster/Login", new { LoginId = loginId, Password = password });
             Assert.Equal(found == null ? HttpStatusCode.Unauthorized : HttpStatusCode.OK, response.StatusCode);
             if (found != null)
             {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Xunit;
@@ -44,10 +42,7 @@ namespace Industries_WebApi.Tests
         private static Task Clear(string master, string history) => AppFactory.Sql($"TRUNCATE {master}, {history}");
 
         private async Task<HttpStatusCode> Status(HttpMethod method, string url, object body) =>
-            (await _app.CreateClient().SendAsync(new HttpRequestMessage(method, url)
-            {
-                Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")
-            })).StatusCode;
+            (await _app.Call(method, url, body)).StatusCode;
 
         private async Task Delete(string api, string master)
         {
@@ -147,7 +142,7 @@ namespace Industries_WebApi.Tests
             await AppFactory.Sql("TRUNCATE " + master);
             string url = "/api/" + api;
             await _app.Send(HttpMethod.Post, url, new[] { Row(key, "K-1") });
-            var refused = await _app.CreateClient().PostAsync(url, new StringContent(JsonConvert.SerializeObject(new[] { Row(key, "K-1") }), Encoding.UTF8, "application/json"));
+            var refused = await _app.Call(HttpMethod.Post, url, new[] { Row(key, "K-1") });
             Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
             Assert.Equal("Error inserting record", await refused.Content.ReadAsStringAsync()); // nothing of the exception
             Assert.Equal(HttpStatusCode.InternalServerError, await Status(HttpMethod.Post, url, new[] { Row(key, null) }));

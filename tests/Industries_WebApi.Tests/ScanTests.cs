@@ -1,10 +1,7 @@
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Industries_WebApi.Tests
@@ -22,16 +19,6 @@ namespace Industries_WebApi.Tests
 
         private async Task<string[]> Strings(string action, string query) =>
             (await _app.Get("/api/Miscellaneous/" + action + query)).Select(t => (string)t).ToArray();
-
-        private async Task<HttpStatusCode> Status(HttpMethod method, string url, object body = null)
-        {
-            var request = new HttpRequestMessage(method, url);
-            if (body != null)
-            {
-                request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
-            }
-            return (await _app.CreateClient().SendAsync(request)).StatusCode;
-        }
 
         private static object Scan(string key, string loadday, string itemcode, string process, int position) => new
         {
@@ -114,8 +101,8 @@ namespace Industries_WebApi.Tests
             Assert.Equal(new[] { "0" }, await Strings(countAction, Query("D3", "IT1", "WELD")));
 
             // The batch goes in whole or not at all: a key already stored fails it with 500.
-            var status = await Status(HttpMethod.Post, "/api/" + controller, new[] { Ctq("D1|IT1|WELD|3", "D1", "IT1", "WELD", 3, "99"), Ctq("D1|IT1|WELD|1", "D1", "IT1", "WELD", 1, "99") });
-            Assert.Equal(HttpStatusCode.InternalServerError, status);
+            var response = await _app.Call(HttpMethod.Post, "/api/" + controller, new[] { Ctq("D1|IT1|WELD|3", "D1", "IT1", "WELD", 3, "99"), Ctq("D1|IT1|WELD|1", "D1", "IT1", "WELD", 1, "99") });
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             Assert.Equal(new[] { "2" }, await Strings(countAction, Query("D1", "IT1", "WELD")));
         }
 
